@@ -1,0 +1,47 @@
+using System.IO;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace ElbeMex.ChessBoard.Example
+{
+    /// <summary>
+    /// Puzzles are assets created from the editor menu and read back through Resources.
+    /// </summary>
+    [CreateAssetMenu]
+    public class Puzzle : ScriptableObject
+    {
+        public static readonly string savePath = PathManager.Puzzle;
+
+        public Pattern pattern;
+
+        public List<Vector2Int> HintPositions;
+
+        public bool isPlayerBlack;
+
+        public int leftTurnCount;
+
+        public int difficulty;
+
+        public string description;
+
+        /// <summary>
+        /// Returns null when no file exists for the index; callers must check before using the
+        /// result.
+        /// </summary>
+        public static Puzzle Load(int index)
+        {
+            string path = savePath + string.Format("{0}.asset", index);
+            // The file check uses savePath while the load uses the "Puzzle/" Resources folder, so
+            // both must point at the same assets.
+            if (File.Exists(path))
+            {
+                return Resources.Load<Puzzle>("Puzzle/" + index);
+            }
+            else
+            {
+                Debug.LogError("未找到路径" + path);
+                return null;
+            }
+        }
+    }
+}

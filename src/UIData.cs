@@ -1,0 +1,8 @@
+namespace ElbeMex
+{
+    /// <summary>
+    /// UI数据类
+    /// </summary>
+    public class UIData
+    { }
+}
