@@ -36,6 +36,18 @@ namespace ElbeMex.ChessBoard
             InitEvent();
         }
 
+        public ChessBoard(int width, int height, Func<T> defaultT) : base(width, height, defaultT)
+        {
+            InitEvent();
+            InitElementPosition();
+        }
+
+        public ChessBoard(int width, int height, Func<int, int, T> defaultT) : base(width, height, defaultT)
+        {
+            InitEvent();
+            InitElementPosition();
+        }
+
         public T this[Vector2Int vector2Int, Direction direction]
         {
             get

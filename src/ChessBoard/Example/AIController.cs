@@ -81,7 +81,7 @@ namespace ElbeMex.ChessBoard.Example
             bool isHasPiece = false;
             if (isBlackPlayer)
             {
-                gomokuSearchEngine.Target.Foreach(g => { if (g.type != VirtualGrid.Type.None) isHasPiece = true; });
+                gomokuSearchEngine.Target.Foreach(g => { if (g.type != GridType.Empty) isHasPiece = true; });
 
                 if (!isHasPiece)
                 {

@@ -1,7 +1,6 @@
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
-using ElbeMex.ChessBoard.MCTS;
 
 namespace ElbeMex.ChessBoard.Example
 {

@@ -91,7 +91,7 @@ namespace ElbeMex.ChessBoard.Example
             if (actualPiecePos == new Vector2(-1, -1)) return; //如果当前坐标不在棋盘上，什么也不做
             // Held-down hints are cleared on release, before the click is carried out.
             HidePiecePositionTips();
-            if (GomokuGameController.Chessboard.GetGridState(actualPiecePos) == GridState.None)
+            if (GomokuGameController.Chessboard.GetGridState(actualPiecePos) == GridState.Empty)
             {
                 //当该格子上没有棋子时,点击该格子
                 ClickGrid(actualPiecePos);
@@ -272,7 +272,7 @@ namespace ElbeMex.ChessBoard.Example
                     }
                     else if (GomokuGameController.Instance.CanAdd(pos))   //当没选中棋子时，如果放点合法
                     {
-                        canAddTip.ShowTip(pos, isBlackPlayer ? CanAddTip.Type.Black : CanAddTip.Type.White);
+                        canAddTip.ShowTip(pos, isBlackPlayer ? CanAddTip.Type.BlackPiece : CanAddTip.Type.WhitePiece);
                         if (isClicking)//点击时显示可移动路径
                         {
                             HidePiecePositionTips();
@@ -283,7 +283,7 @@ namespace ElbeMex.ChessBoard.Example
                 }
                 else if (canMovePos.IndexOf(actualPiecePos) >= 0)//当选中棋子后,显示该棋子可覆盖的位置提示
                 {
-                    canAddTip.ShowTip(pos, isBlackPlayer ? CanAddTip.Type.Black : CanAddTip.Type.White);
+                    canAddTip.ShowTip(pos, isBlackPlayer ? CanAddTip.Type.BlackPiece : CanAddTip.Type.WhitePiece);
                     if (isClicking)//点击时显示可移动路径
                     {
                         HidePiecePositionTips();

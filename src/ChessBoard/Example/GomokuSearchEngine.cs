@@ -174,7 +174,7 @@ namespace ElbeMex.ChessBoard.Example
                     for (int i = 0; i < 4; i++)
                     {
                         position = position.Adjacent(i);
-                        while (Target.isWithinRange(position) && Target[position].type == VirtualGridType.Chess_None)
+                        while (Target.isWithinRange(position) && Target[position].type == GridType.Empty)
                         {
                             AddToStrategy(Target[position], depth);
                             position = position.Adjacent(i);

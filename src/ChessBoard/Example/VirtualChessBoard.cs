@@ -19,6 +19,10 @@ namespace ElbeMex.ChessBoard.Example
         public List<Vector2Int> CriticalPathPos;
         public bool strategyPlayer;
 
+        public VirtualChessBoard(int width, int height) : this(width, height, () => new VirtualGrid())
+        {
+        }
+
         public VirtualChessBoard(int width, int height, Func<VirtualGrid> defaultT) : base(width, height, defaultT)
         {
             ExScore = new[] { 0, 0 };
