@@ -127,6 +127,7 @@ namespace UnityEngine
             }
             var component = (Component)Activator.CreateInstance(type, true);
             component.gameObject = this;
+            Cloner.FillSerializedFields(component);
             components.Add(component);
             if (component is MonoBehaviour behaviour)
             {
@@ -376,17 +377,37 @@ namespace UnityEngine
                     continue;
                 }
                 if (!(pair.Key is Component)) continue;
-                for (var type = pair.Key.GetType(); type != typeof(MonoBehaviour) && type != typeof(Component) && type != null; type = type.BaseType)
+                foreach (var field in SerializedFields(pair.Key.GetType()).Where(f => IsCopied(f.FieldType)))
                 {
-                    foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    {
-                        if (!field.IsPublic && !field.IsDefined(typeof(SerializeField), false)) continue;
-                        if (field.IsNotSerialized || field.IsInitOnly) continue;
-                        object value = field.GetValue(pair.Key);
-                        if (IsCopied(field.FieldType)) field.SetValue(pair.Value, Remap(value, map));
-                    }
+                    field.SetValue(pair.Value, Remap(field.GetValue(pair.Key), map));
                 }
             }
+        }
+
+        /// <summary>
+        /// What Unity's deserializer leaves in a new component: no serialized string, array, list
+        /// or [Serializable] class is null.
+        /// </summary>
+        internal static void FillSerializedFields(Component component)
+        {
+            foreach (var field in SerializedFields(component.GetType()).Where(f => f.GetValue(component) == null))
+            {
+                var type = field.FieldType;
+                if (type == typeof(string)) field.SetValue(component, "");
+                else if (type.IsArray) field.SetValue(component, Array.CreateInstance(type.GetElementType(), 0));
+                else if ((type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) ||
+                    (type.IsSerializable && !type.IsAbstract && !typeof(Object).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null))
+                    field.SetValue(component, Activator.CreateInstance(type));
+            }
+        }
+
+        /// <summary>The public and [SerializeField] fields of the script and its bases.</summary>
+        static IEnumerable<FieldInfo> SerializedFields(Type type)
+        {
+            for (; type != typeof(MonoBehaviour) && type != typeof(Component) && type != null; type = type.BaseType)
+                foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if ((field.IsPublic || field.IsDefined(typeof(SerializeField), false)) && !field.IsNotSerialized && !field.IsInitOnly)
+                        yield return field;
         }
 
         static bool IsCopied(Type type) =>

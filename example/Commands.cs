@@ -1,0 +1,78 @@
+using System;
+using System.Diagnostics;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+/// <summary>Turns typed lines into the user's clicks and keys, and prints the screen.</summary>
+class Commands
+{
+    readonly Stopwatch clock = Stopwatch.StartNew();
+    double waitUntil;
+    GameObject hovered;
+
+    public bool Waiting => clock.Elapsed.TotalSeconds < waitUntil;
+
+    public void Run(string line)
+    {
+        string[] words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0) return;
+        try
+        {
+            switch (words[0])
+            {
+                case "click": Click(Find(words[1])); break;
+                case "cell": Cell(Cell(words[1], words[2])); break;
+                case "hover": PointTo(words.Length > 2 ? Cell(words[1], words[2]) : Find(words[1])); break;
+                case "rightclick": Input.PressMouseButton(1); break;
+                case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true)); break;
+                case "wait": waitUntil = clock.Elapsed.TotalSeconds + double.Parse(words[1], CultureInfo.InvariantCulture); break;
+                case "show": ScreenPrinter.Show(); break;
+                case "quit": Application.Quit(); break;
+                default: Console.WriteLine("unknown command: " + line); break;
+            }
+        }
+        catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException)
+        {
+            Console.WriteLine("bad command: " + line);
+        }
+    }
+
+    static GameObject Find(string name)
+    {
+        var go = GameObject.Find(name);
+        if (go == null) throw new ArgumentException("no active object " + name);
+        return go;
+    }
+
+    static GameObject Cell(string x, string y) => ScreenPrinter.Cells()[int.Parse(x), int.Parse(y)] ?? throw new ArgumentException("no cell");
+
+    static PointerEventData Pointer => new PointerEventData();
+
+    /// <summary>The pointer leaves what it was on and enters go.</summary>
+    void PointTo(GameObject go)
+    {
+        if (hovered == go) return;
+        if (hovered != null) ExecuteEvents.ExecuteHierarchy(hovered, Pointer, ExecuteEvents.pointerExitHandler);
+        hovered = go;
+        Input.mousePosition = go.transform.position;
+        ExecuteEvents.ExecuteHierarchy(go, Pointer, ExecuteEvents.pointerEnterHandler);
+    }
+
+    void Cell(GameObject cell)
+    {
+        PointTo(cell);
+        ExecuteEvents.ExecuteHierarchy(cell, Pointer, ExecuteEvents.pointerDownHandler);
+        ExecuteEvents.ExecuteHierarchy(cell, Pointer, ExecuteEvents.pointerUpHandler);
+    }
+
+    void Click(GameObject go)
+    {
+        PointTo(go);
+        ExecuteEvents.ExecuteHierarchy(go, Pointer, ExecuteEvents.pointerDownHandler);
+        ExecuteEvents.ExecuteHierarchy(go, Pointer, ExecuteEvents.pointerUpHandler);
+        ExecuteEvents.ExecuteHierarchy(go, Pointer, ExecuteEvents.pointerClickHandler);
+    }
+}

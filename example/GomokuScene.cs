@@ -1,0 +1,124 @@
+using System.Collections.Generic;
+using System.Linq;
+using ElbeMex;
+using ElbeMex.ChessBoard.Example;
+using UnityEngine;
+using UnityEngine.UI;
+using static SceneKit;
+
+/// <summary>
+/// The Gomoku scene: the board with its players and tips (active from the start, since
+/// GomokuGameController.Awake looks them up), the UI panels (hidden until shown) and the
+/// prefabs, sprites and sounds the scripts load.
+/// </summary>
+static class GomokuScene
+{
+    public static void Build()
+    {
+        var black = Sprite("BlackPiece");
+        var white = Sprite("WhitePiece");
+        foreach (var sound in new[] { "Button", "Error", "Restart", "Add", "Move" }) Clip("Audio/" + sound);
+
+        var piece = UI("Piece", null, typeof(MovingGomokuPiece));
+        UI("Image", piece.transform, typeof(Image));
+        piece.GetComponent<MovingGomokuPiece>().black = black;
+        piece.GetComponent<MovingGomokuPiece>().white = white;
+        Resources.Register("Prefab/Piece", piece);
+        Resources.Register("Prefab/CanMoveTip", UI("CanMoveTip", null, typeof(Image)));
+        var grid = UI("Grid", null, typeof(Image), typeof(GomokuGrid));
+        grid.GetComponent<Image>().color = new Color(0, 0, 0, 0);
+        Host.MakeAsset(grid);
+
+        var canvas = UI("Canvas", null).transform;
+        new GameObject("GameManager").AddComponent<GameManager>();
+        var uiManager = new GameObject("UIManager").AddComponent<UIManager>();
+
+        var board = UI("Board", canvas).transform;
+        UI<GomokuGameController>("GomokuGameController", board);
+        var displayer = UI<GomokuDisplayer>("Chessboard", board);
+        displayer.gridPrefab = grid;
+        displayer.piecePrefab = piece;
+        displayer.winColor = new Color(1, 0.84f, 0);
+        displayer.LastTipGo = Hidden(UI("LastTip", displayer.transform, typeof(Image)));
+        displayer.MoveTipGo = Hidden(UI("MoveTip", displayer.transform, typeof(Image)));
+        displayer.img_MoveTip = displayer.MoveTipGo.GetComponent<Image>();
+
+        var canAddTip = UI("CanAddTip", board, typeof(Image), typeof(CanAddTip)).GetComponent<CanAddTip>();
+        canAddTip.GetComponent<Image>().color = new Color(0, 0, 0, 0);
+        canAddTip.blackPiece = black;
+        canAddTip.whitePiece = white;
+        canAddTip.deleteSprite = Sprite("Delete");
+        canAddTip.red = new Color(1, 0, 0, 0.5f);
+        canAddTip.moveBlue = new Color(0, 0.5f, 1, 0.5f);
+        canAddTip.translucent = new Color(1, 1, 1, 0.5f);
+
+        var mover = UI<GomokuMover>("GomokuMover", board);
+        mover.canAddTipGo = canAddTip.gameObject;
+        mover.canAddTip = canAddTip;
+        mover.blackPiece = black;
+        mover.whitePiece = white;
+        mover.red = canAddTip.red;
+        mover.moveBlue = canAddTip.moveBlue;
+        mover.translucent = canAddTip.translucent;
+
+        UI<AIController>("AIController", board).btn_StopThinking = Button("btn_StopThinking", board, "停止思考", null);
+
+        var puzzleTip = UI("PuzzleTip", board);
+        puzzleTip.AddComponent<LeftTurnCountTip>().pieceTrans = UI("Pieces", puzzleTip.transform).transform;
+
+        var playerTip = UI<PlayerTip>("PlayerTip", board);
+        playerTip.black = black;
+        playerTip.white = white;
+        playerTip.warningColor = Color.red;
+        UI("img_Piece", playerTip.transform, typeof(Image));
+        Text("Text", UI("TurnTip", playerTip.transform).transform, "");
+        Text("txt_Child", playerTip.transform, "");
+
+        var start = UI<StartPanel>("StartPanel", canvas);
+        start.Masks = Masks(start.transform);
+        start.trans_Title = new[] { "四", "子", "棋" }.Select((t, i) => Text("Title" + i, start.transform, t).transform).ToArray();
+        start.titleMask = UI("TitleMask", start.transform, typeof(Image));
+        Button("ToLocalMode", start.transform, "双人模式", start.ToLocalMode);
+        Button("ToAIMode", start.transform, "人机模式", start.ToAIMode);
+        Button("ToPuzzleMode", start.transform, "残局模式", start.ToPuzzleMode);
+        Button("ToHelpPage", start.transform, "帮助", start.ToHelpPage);
+        Button("ToInfoPage", start.transform, "关于", start.ToInfoPage);
+
+        var game = UI<GamePanel>("GamePanel", canvas);
+        game.Masks = Masks(game.transform);
+        game.goChessboard = board.gameObject;
+        game.goPuzzleTip = puzzleTip;
+        game.txt_ModeTip = Text("txt_ModeTip", game.transform, "");
+        game.goMainOption = UI("MainOption", game.transform);
+        Button("ClickHome", game.goMainOption.transform, "主页", game.ClickHome);
+        Button("ClickUndo", game.goMainOption.transform, "悔棋", game.ClickUndo);
+        Button("ClickRestart", game.goMainOption.transform, "重新开始", game.ClickRestart);
+        game.goAIOption = UI("AIOption", game.transform);
+        Button("SwitchPlayer", game.goAIOption.transform, "交换先后手", game.SwitchPlayer);
+        game.btns_AILevel = new[]
+        {
+            Button("LowerAILevel", game.goAIOption.transform, "<", game.LowerAILevel),
+            Button("HigherAILevel", game.goAIOption.transform, ">", game.HigherAILevel),
+        };
+        game.txt_CurrentLevel = Text("txt_CurrentLevel", game.goAIOption.transform, "");
+
+        var help = UI<HelpPanel>("HelpPanel", canvas);
+        help.Masks = Masks(help.transform);
+        help.pageIndex = Text("pageIndex", help.transform, "");
+        help.btn_Exit = Button("BackToStart", help.transform, "返回", help.BackToStart);
+
+        var exit = UI<ExitPopup>("ExitPopup", canvas);
+        exit.img_BlackMask = UI<Image>("BlackMask", exit.transform);
+        Text("txt_Message", exit.transform, "返回主页？");
+        Button("ClickConfirm", exit.transform, "确定", exit.ClickConfirm);
+        Button("Hide", exit.transform, "取消", exit.Hide);
+
+        var info = UI<InfoPopup>("InfoPopup", canvas);
+        info.img_BlackMask = UI<Image>("BlackMask", info.transform);
+        Text("txt_Info", info.transform, "四子棋：四子连线获胜，棋子可以滑动。");
+        Button("Hide", info.transform, "关闭", info.Hide);
+
+        uiManager.PanelGOList = new List<GameObject> { start.gameObject, game.gameObject, help.gameObject, exit.gameObject, info.gameObject };
+        uiManager.PanelGOList.ForEach(p => p.SetActive(false));
+    }
+}

@@ -1,0 +1,106 @@
+using System;
+using Object = UnityEngine.Object;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using ElbeMex;
+using ElbeMex.ChessBoard;
+using ElbeMex.ChessBoard.Example;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The "screen" of the stand-in, which draws nothing: what the show command prints. The open
+/// panels, the buttons, every visible text, and on a Gomoku board the stones read from the
+/// piece objects under each cell and the tips shown on it.
+/// </summary>
+static class ScreenPrinter
+{
+    public static Array2D<GameObject> Cells() => Object.FindObjectOfType<GomokuDisplayer>()?.GridGos;
+
+    public static void Show()
+    {
+        var text = new StringBuilder("== screen ==\n");
+        text.Append("panels:").AppendLine(string.Concat(Object.FindObjectsOfType<UIPanel>().Select(Panel)));
+        var buttons = Object.FindObjectsOfType<Button>();
+        text.Append("buttons:").AppendLine(string.Concat(buttons.Select(b =>
+            " " + b.name + Quote(b.GetComponentInChildren<Text>()) + (b.interactable ? "" : " (off)"))));
+        foreach (var label in Object.FindObjectsOfType<Text>().Where(t => Visible(t) && t.text != "" && !buttons.Any(b => t.transform.parent == b.transform)))
+        {
+            var p = label.transform.position;
+            text.AppendLine($"text {label.transform.parent?.name}/{label.name}{Quote(label)} at ({p.x:0}, {p.y:0})");
+        }
+        Board(text);
+        Console.Write(text.Append("== end ==\n").ToString());
+    }
+
+    static bool Visible(Graphic g) => g.color.a > 0.01f;
+
+    static string Quote(Text t) => t == null ? "" : " \"" + t.text + "\"";
+
+    static string Panel(UIPanel panel)
+    {
+        string state = "";
+        if (panel is UIPanelWithFader fader && fader.Masks.Length > 0)
+        {
+            bool Open(RectTransform m) => !m.gameObject.activeSelf || m.localScale.x < 0.01f || m.localScale.y < 0.01f;
+            state = fader.Masks.All(Open) ? " (masks open)" : fader.Masks.All(m => m.localScale == Vector3.one) ? " (masks closed)" : " (masks moving)";
+        }
+        if (panel is PopupUIPanel popup) state = $" (mask {popup.img_BlackMask.color.a:0.00})";
+        return " " + panel.name + state;
+    }
+
+    static void Board(StringBuilder text)
+    {
+        var cells = Cells();
+        if (cells == null) return;
+        var tips = new Dictionary<string, List<Vector2Int>>();
+        var board = new char[cells.Width, cells.Height];
+        cells.Foreach((cell, x, y) =>
+        {
+            board[x, y] = '.';
+            foreach (Transform child in cell.transform)
+            {
+                if (!child.gameObject.activeSelf) continue;
+                string tip = Tip(child, ref board[x, y]);
+                if (tip == null) continue;
+                if (!tips.ContainsKey(tip)) tips[tip] = new List<Vector2Int>();
+                tips[tip].Add(new Vector2Int(x, y));
+            }
+        });
+        text.AppendLine("board:");
+        text.AppendLine("    " + string.Join(" ", Enumerable.Range(0, cells.Width).Select(x => (x % 10).ToString())));
+        for (int y = cells.Height - 1; y >= 0; y--)
+        {
+            text.Append(y.ToString().PadLeft(3)).Append(' ');
+            text.AppendLine(string.Join(" ", Enumerable.Range(0, cells.Width).Select(x => board[x, y])));
+        }
+        text.Append("tips:").AppendLine(string.Concat(tips.Select(t => " " + t.Key + " " + string.Join(" ", t.Value) + ";")));
+    }
+
+    /// <summary>A stone marks the board; anything else shown on a cell is a tip.</summary>
+    static string Tip(Transform child, ref char cell)
+    {
+        var piece = child.GetComponent<MovingGomokuPiece>();
+        if (piece != null)
+        {
+            var image = child.Find("Image").GetComponent<Image>();
+            if (image.color != Color.white) return "win";
+            cell = image.sprite == piece.black ? 'X' : 'O';
+            return null;
+        }
+        var picture = child.GetComponent<Image>();
+        if (picture == null || !Visible(picture)) return null;
+        var hover = child.GetComponent<CanAddTip>();
+        if (hover != null)
+        {
+            if (picture.sprite == hover.deleteSprite) return "hover delete";
+            if (picture.color == hover.red) return "hover red";
+            if (picture.color == hover.moveBlue) return "hover blue";
+            return picture.sprite == hover.blackPiece ? "hover black" : "hover white";
+        }
+        if (child.name == "LastTip") return "last";
+        if (child.name == "MoveTip") return "moved-from";
+        return child.name.StartsWith("CanMoveTip") ? "target" : child.name;
+    }
+}
