@@ -13,6 +13,14 @@ using static SceneKit;
 /// </summary>
 static class GomokuScene
 {
+    static readonly string[] HelpPages =
+    {
+        "黑白双方轮流落子，四子连成一线者获胜。",
+        "落子处周围八格内不能有己方棋子。",
+        "点击己方棋子，可以沿直线滑动到空位。",
+        "白方有一次不受限制的落子，第五回合后失效。",
+    };
+
     public static void Build()
     {
         var black = Sprite("BlackPiece");
@@ -104,8 +112,19 @@ static class GomokuScene
 
         var help = UI<HelpPanel>("HelpPanel", canvas);
         help.Masks = Masks(help.transform);
+        var scroll = UI<SlideScrollView>("Pages", help.transform);
+        var content = Rect(UI("Content", scroll.transform, typeof(HorizontalLayoutGroup)), 0, 0, 1920, 1080);
+        scroll.GetComponent<ScrollRect>().content = content;
+        scroll.horizontalLayoutGroup = content.GetComponent<HorizontalLayoutGroup>();
+        scroll.cellLength = 1920;
+        scroll.totalItemNum = HelpPages.Length;
+        for (int i = 0; i < HelpPages.Length; i++) Text("Page" + (i + 1), content, HelpPages[i]).transform.localPosition = new Vector3(1920 * i, 0);
+        scroll.onPageIndexChanged.AddListener(help.UpdatePageIndex);
         help.pageIndex = Text("pageIndex", help.transform, "");
+        help.btn_Last = Button("ToLastPage", help.transform, "上一页", scroll.ToLastPage);
+        help.btn_Next = Button("ToNextPage", help.transform, "下一页", scroll.ToNextPage);
         help.btn_Exit = Button("BackToStart", help.transform, "返回", help.BackToStart);
+        help.btn_Exit.gameObject.SetActive(false);
 
         var exit = UI<ExitPopup>("ExitPopup", canvas);
         exit.img_BlackMask = UI<Image>("BlackMask", exit.transform);

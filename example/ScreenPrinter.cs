@@ -11,8 +11,9 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The "screen" of the stand-in, which draws nothing: what the show command prints. The open
-/// panels, the buttons, every visible text, and on a Gomoku board the stones read from the
-/// piece objects under each cell and the tips shown on it.
+/// panels, the buttons, every visible text on the screen, and while the game panel is open the
+/// board area in front: the Gomoku board, read from the piece objects under each cell, with the
+/// tips on it.
 /// </summary>
 static class ScreenPrinter
 {
@@ -25,9 +26,12 @@ static class ScreenPrinter
         var buttons = Object.FindObjectsOfType<Button>();
         text.Append("buttons:").AppendLine(string.Concat(buttons.Select(b =>
             " " + b.name + Quote(b.GetComponentInChildren<Text>()) + (b.interactable ? "" : " (off)"))));
-        foreach (var label in Object.FindObjectsOfType<Text>().Where(t => Visible(t) && t.text != "" && !buttons.Any(b => t.transform.parent == b.transform)))
+        bool gameOpen = Object.FindObjectOfType<GamePanel>() != null;
+        foreach (var label in Object.FindObjectsOfType<Text>().Where(t => Visible(t) && t.text != "" && (gameOpen || OnPanel(t.transform))
+            && !buttons.Any(b => t.transform.parent == b.transform)))
         {
             var p = label.transform.position;
+            if (Math.Abs(p.x) > 960 || Math.Abs(p.y) > 540) continue;
             text.AppendLine($"text {label.transform.parent?.name}/{label.name}{Quote(label)} at ({p.x:0}, {p.y:0})");
         }
         Board(text);
@@ -35,6 +39,9 @@ static class ScreenPrinter
     }
 
     static bool Visible(Graphic g) => g.color.a > 0.01f;
+
+    /// <summary>Outside the game panel, what is not on an open panel lies behind it.</summary>
+    static bool OnPanel(Transform t) => t != null && (t.GetComponent<UIPanel>() != null || OnPanel(t.parent));
 
     static string Quote(Text t) => t == null ? "" : " \"" + t.text + "\"";
 
@@ -53,7 +60,7 @@ static class ScreenPrinter
     static void Board(StringBuilder text)
     {
         var cells = Cells();
-        if (cells == null) return;
+        if (cells == null || Object.FindObjectOfType<GamePanel>() == null) return;
         var tips = new Dictionary<string, List<Vector2Int>>();
         var board = new char[cells.Width, cells.Height];
         cells.Foreach((cell, x, y) =>

@@ -1,0 +1,38 @@
+using System.Linq;
+using Xunit;
+
+/// <summary>The game against the AI, from the gomoku scene.</summary>
+public class GomokuAITests
+{
+    [Fact]
+    public void TheAIAnswersAtTheChosenLevelTakesTheSideToMoveAndUndoTakesBackItsAnswerToo()
+    {
+        var run = new ExampleRun("gomoku", "click ToAIMode", "wait 1.8", "show",
+            "click HigherAILevel", "show", "click HigherAILevel", "show", "click HigherAILevel", "show",
+            "click LowerAILevel", "click LowerAILevel", "click LowerAILevel", "show",
+            "cell 7 7", "wait 0.1", "show", "wait 3", "show", "click ClickUndo", "show",
+            "click SwitchPlayer", "wait 1.5", "show", "quit");
+        var s = run.Screens;
+
+        Assert.Contains("txt_ModeTip \"人机模式\"", s[0]);
+        Assert.Contains("txt_CurrentLevel \"简单\"", s[0]);
+        Assert.Contains("LowerAILevel \"<\" (off) HigherAILevel \">\"\n", s[0]);
+        Assert.Contains("txt_CurrentLevel \"中等\"", s[1]);
+        Assert.Contains("LowerAILevel \"<\" HigherAILevel \">\"\n", s[1]);
+        Assert.Contains("txt_CurrentLevel \"困难\"", s[2]);
+        Assert.Contains("txt_CurrentLevel \"大师\"", s[3]);
+        Assert.Contains("LowerAILevel \"<\" HigherAILevel \">\" (off)\n", s[3]);
+        Assert.Contains("txt_CurrentLevel \"简单\"", s[4]);
+
+        Assert.Contains("TurnTip/Text \"AI正在思考…\"", s[5]);
+        Assert.Equal(1, ExampleRun.Stones(s[6]).Count(c => c == 'O'));
+        Assert.Contains("TurnTip/Text \"玩家回合\"", s[6]);
+        Assert.Contains("AI执行：", run.Output);
+
+        Assert.Equal(new string('.', 225), ExampleRun.Stones(s[7]));
+
+        // The AI now plays black: on an empty board it takes the centre.
+        Assert.Equal('X', ExampleRun.Stone(s[8], 7, 7));
+        Assert.Contains("TurnTip/Text \"玩家回合\"", s[8]);
+    }
+}
