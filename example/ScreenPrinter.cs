@@ -83,6 +83,10 @@ static class ScreenPrinter
             text.AppendLine(string.Join(" ", Enumerable.Range(0, cells.Width).Select(x => board[x, y])));
         }
         text.Append("tips:").AppendLine(string.Concat(tips.Select(t => " " + t.Key + " " + string.Join(" ", t.Value) + ";")));
+        foreach (var turns in Object.FindObjectsOfType<LeftTurnCountTip>())
+        {
+            text.AppendLine("turns left: " + turns.pieceTrans.Cast<Transform>().Count(t => t.gameObject.activeSelf));
+        }
     }
 
     /// <summary>A stone marks the board; anything else shown on a cell is a tip.</summary>

@@ -218,7 +218,8 @@ namespace UnityEngine
         public static string systemCopyBuffer { get; set; } = "";
     }
 
-    /// <summary>Assets by path: the host registers what Unity's asset database would hold.</summary>
+    /// <summary>Assets by path: the host registers what Unity's asset database would hold; a
+    /// ScriptableObject is read from its asset file.</summary>
     public static class Resources
     {
         static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
@@ -231,8 +232,16 @@ namespace UnityEngine
             assets[path] = asset;
         }
 
-        public static T Load<T>(string path) where T : Object =>
-            assets.TryGetValue(path, out var asset) ? asset as T : null;
+        /// <summary>A registered asset, or a ScriptableObject read from Assets/Resources/PATH.asset.</summary>
+        public static T Load<T>(string path) where T : Object
+        {
+            if (!assets.TryGetValue(path, out var asset) && typeof(ScriptableObject).IsAssignableFrom(typeof(T)))
+            {
+                asset = AssetFile.Load(path, typeof(T));
+                if (asset != null) assets[path] = asset;
+            }
+            return asset as T;
+        }
 
         public static T[] LoadAll<T>(string path) where T : Object =>
             assets.Where(a => a.Key.StartsWith(path.TrimEnd('/') + "/")).Select(a => a.Value).OfType<T>().ToArray();

@@ -39,6 +39,10 @@ namespace ElbeMex.ChessBoard.Example
         public override void ShowPanel(UIData data)
         {
             gameController = GomokuGameController.Instance;
+            // Each time the panel is shown the level goes back to Easy, and the controller is
+            // told; a mode's GameStart, run below, may then set its own level.
+            currentAIlevel = AIController.AILevel.Easy;
+            SetAILevelButtonInteraction(); 
             if (data is GameUIData gameData)
             {
                 switch (gameData.gameMode)
@@ -61,13 +65,18 @@ namespace ElbeMex.ChessBoard.Example
                         goAIOption.SetActive(true);
                         txt_ModeTip.text = "人机模式";
                         break;
+                    case GameMode.Puzzle:
+                        gameController.gameState = new PuzzleGameState(gameController);
+                        gameController.players[0] = gameController.gomokuMover;
+                        gameController.players[1] = gameController.aiController;
+                        gameController.NewGame();
+                        goPuzzleTip.SetActive(true);
+                        goAIOption.SetActive(false);
+                        txt_ModeTip.text = "残局模式";
+                        break;
                 }
             }
             ShowEffect(Direction.Down);
-            // Each time the panel is shown the level goes back to Easy, and the controller is
-            // told.
-            currentAIlevel = AIController.AILevel.Easy;
-            SetAILevelButtonInteraction(); 
         }
 
         public void ClickHome()

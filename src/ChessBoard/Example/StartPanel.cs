@@ -57,6 +57,9 @@ namespace ElbeMex.ChessBoard.Example
 
         public void ToPuzzleMode()
         {
+            MonoSingleton<AudioManager>.Instance.PlaySound("Button");
+            HideEffect(Direction.Down);
+            Delay(0.75f, () => { MonoSingleton<UIManager>.Instance.ShowPanel<GamePanel>(new GamePanel.GameUIData(GameMode.Puzzle)); gameObject.SetActive(false); });
         }
 
         public void ToHelpPage()
