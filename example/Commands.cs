@@ -27,6 +27,10 @@ class Commands
                 case "cell": Cell(Cell(words[1], words[2])); break;
                 case "hover": PointTo(words.Length > 2 ? Cell(words[1], words[2]) : Find(words[1])); break;
                 case "rightclick": Input.PressMouseButton(1); break;
+                case "type": Type(Find(words[1]).GetComponent<InputField>(), words.Length > 2 ? words[2] : ""); break;
+                case "select": Find(words[1]).GetComponent<Dropdown>().value = int.Parse(words[2]); break;
+                case "activate": FindAny(words[1]).SetActive(true); break;
+                case "deactivate": FindAny(words[1]).SetActive(false); break;
                 case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true)); break;
                 case "wait": waitUntil = clock.Elapsed.TotalSeconds + double.Parse(words[1], CultureInfo.InvariantCulture); break;
                 case "show": ScreenPrinter.Show(); break;
@@ -34,7 +38,7 @@ class Commands
                 default: Console.WriteLine("unknown command: " + line); break;
             }
         }
-        catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException)
+        catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException || e is NullReferenceException)
         {
             Console.WriteLine("bad command: " + line);
         }
@@ -45,6 +49,16 @@ class Commands
         var go = GameObject.Find(name);
         if (go == null) throw new ArgumentException("no active object " + name);
         return go;
+    }
+
+    /// <summary>What ticking an object's box in the editor reaches: hidden objects too.</summary>
+    static GameObject FindAny(string name) =>
+        Resources.FindObjectsOfTypeAll<GameObject>().FirstOrDefault(g => g.name == name) ?? throw new ArgumentException("no object " + name);
+
+    static void Type(InputField field, string text)
+    {
+        field.text = text;
+        field.onEndEdit.Invoke(text);
     }
 
     static GameObject Cell(string x, string y) => ScreenPrinter.Cells()[int.Parse(x), int.Parse(y)] ?? throw new ArgumentException("no cell");

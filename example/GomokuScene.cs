@@ -21,6 +21,32 @@ static class GomokuScene
         "白方有一次不受限制的落子，第五回合后失效。",
     };
 
+    /// <summary>The board editor's options, reached in edit mode; its input fields come after
+    /// the record field, which FindObjectOfType&lt;InputField&gt; is to find.</summary>
+    static void BuildEditor(Transform edit, CanAddTip canAddTip)
+    {
+        var options = edit.gameObject.AddComponent<PuzzleEditorOption>();
+        options.yellow = new Color(1, 0.92f, 0.016f);
+        UI<Dropdown>("PuzzleList", edit);
+        options.btn_Options = new[] { "空", "黑", "白" }.Select((label, i) =>
+            Button("ChangeEditOption" + i, edit, label, () => options.ChangeEditOption(i))).ToArray();
+        Button("ClickLoad", edit, "读取", options.ClickLoad);
+        Button("ClickReturn", edit, "返回", options.ClickReturn);
+        for (int i = 0; i < 4; i++)
+        {
+            int direction = i;
+            Button("ClickMove" + i, edit, ((Direction)i).ToString(), () => options.ClickMove(direction));
+        }
+        Button("ClickReverse", edit, "黑白互换", options.ClickReverse);
+        Button("ClickHorizontalFlip", edit, "上下翻转", options.ClickHorizontalFlip);
+        Button("ClickVerticalFlip", edit, "左右翻转", options.ClickVerticalFlip);
+        options.tog_IsPlayerBlack = UI<Toggle>("tog_IsPlayerBlack", edit);
+        options.togs_TurnCount = Enumerable.Range(1, 3).Select(i => UI<Toggle>("tog_TurnCount" + i, edit)).ToArray();
+        options.input_Description = UI<InputField>("input_Description", edit);
+        options.input_Difficulty = UI<InputField>("input_Difficulty", edit);
+        UI<GomokuEditor>("GomokuEditor", edit).canAddTip = canAddTip;
+    }
+
     public static void Build()
     {
         var black = Sprite("BlackPiece");
@@ -42,7 +68,7 @@ static class GomokuScene
         var uiManager = new GameObject("UIManager").AddComponent<UIManager>();
 
         var board = UI("Board", canvas).transform;
-        UI<GomokuGameController>("GomokuGameController", board);
+        var controller = UI<GomokuGameController>("GomokuGameController", board);
         var displayer = UI<GomokuDisplayer>("Chessboard", board);
         displayer.gridPrefab = grid;
         displayer.piecePrefab = piece;
@@ -60,7 +86,11 @@ static class GomokuScene
         canAddTip.moveBlue = new Color(0, 0.5f, 1, 0.5f);
         canAddTip.translucent = new Color(1, 1, 1, 0.5f);
 
-        var mover = UI<GomokuMover>("GomokuMover", board);
+        var modeOption = UI<ModeOption>("ModeOption", board);
+        modeOption.button = Button("btn_Mode", modeOption.transform, "", null);
+        modeOption.GameOptionGo = UI("GameOption", board);
+        modeOption.EditOptionGo = UI("EditOption", board);
+        var mover = UI<GomokuMover>("GomokuMover", modeOption.GameOptionGo.transform);
         mover.canAddTipGo = canAddTip.gameObject;
         mover.canAddTip = canAddTip;
         mover.blackPiece = black;
@@ -136,6 +166,22 @@ static class GomokuScene
         info.img_BlackMask = UI<Image>("BlackMask", info.transform);
         Text("txt_Info", info.transform, "四子棋：四子连线获胜，棋子可以滑动。");
         Button("Hide", info.transform, "关闭", info.Hide);
+
+        var records = UI("RecordOption", game.transform).transform;
+        UI<InputField>("input_Record", records);
+        Button("CopyStepsString", records, "复制步骤", controller.CopyStepsString);
+        Button("InputRecord", records, "输入步骤", controller.InputRecord);
+        Button("CopyPuzzleString", records, "复制棋局", controller.CopyPuzzleString);
+        Button("InputPuzzleString", records, "输入棋局", controller.InputPuzzleString);
+
+        var players = UI<PlayerOptionPage>("PlayerOption", game.transform);
+        Dropdown("BlackPlayer", players.transform, players.ChangeBlackPlayer, "玩家", "AI");
+        Dropdown("WhitePlayer", players.transform, players.ChangeWhitePlayer, "玩家", "AI");
+        Dropdown("AILevel", players.transform, players.ChangeAILevel, "简单", "中等", "困难", "大师");
+
+        BuildEditor(modeOption.EditOptionGo.transform, canAddTip);
+        UI("AIDebuger", board, typeof(AIDebuger));
+        UI("CheckmateTester", board, typeof(CheckmateTester));
 
         uiManager.PanelGOList = new List<GameObject> { start.gameObject, game.gameObject, help.gameObject, exit.gameObject, info.gameObject };
         uiManager.PanelGOList.ForEach(p => p.SetActive(false));

@@ -42,6 +42,15 @@ static class SceneKit
         return button;
     }
 
+    /// <summary>A dropdown with its options, its onValueChanged wired as the inspector would.</summary>
+    public static Dropdown Dropdown(string name, Transform parent, UnityAction<int> onValueChanged, params string[] options)
+    {
+        var dropdown = UI<Dropdown>(name, parent);
+        foreach (var option in options) dropdown.options.Add(new Dropdown.OptionData(option));
+        dropdown.onValueChanged.AddListener(onValueChanged);
+        return dropdown;
+    }
+
     /// <summary>Blank art: the stand-in draws nothing, so a sprite is only its name.</summary>
     public static Sprite Sprite(string name)
     {

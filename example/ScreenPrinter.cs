@@ -23,10 +23,11 @@ static class ScreenPrinter
     {
         var text = new StringBuilder("== screen ==\n");
         text.Append("panels:").AppendLine(string.Concat(Object.FindObjectsOfType<UIPanel>().Select(Panel)));
-        var buttons = Object.FindObjectsOfType<Button>();
-        text.Append("buttons:").AppendLine(string.Concat(buttons.Select(b =>
-            " " + b.name + Quote(b.GetComponentInChildren<Text>()) + (b.interactable ? "" : " (off)"))));
         bool gameOpen = Object.FindObjectOfType<GamePanel>() != null;
+        var buttons = Object.FindObjectsOfType<Button>().Where(b => gameOpen || OnPanel(b.transform)).ToArray();
+        text.Append("buttons:").AppendLine(string.Concat(buttons.Select(b =>
+            " " + b.name + Quote(b.GetComponentInChildren<Text>()) + (b.interactable ? "" : " (off)") + Colour(b.GetComponent<Image>()))));
+        if (gameOpen) text.Append("controls:").AppendLine(string.Concat(Controls()));
         foreach (var label in Object.FindObjectsOfType<Text>().Where(t => Visible(t) && t.text != "" && (gameOpen || OnPanel(t.transform))
             && !buttons.Any(b => t.transform.parent == b.transform)))
         {
@@ -39,6 +40,14 @@ static class ScreenPrinter
     }
 
     static bool Visible(Graphic g) => g.color.a > 0.01f;
+
+    static string Colour(Image image) => image == null || image.color == Color.white ? "" :
+        $" #{(int)(image.color.r * 255):X2}{(int)(image.color.g * 255):X2}{(int)(image.color.b * 255):X2}";
+
+    static IEnumerable<string> Controls() =>
+        Object.FindObjectsOfType<Dropdown>().Select(d => $" {d.name}={d.value}" + (d.value < d.options.Count ? $" \"{d.options[d.value].text}\"" : ""))
+        .Concat(Object.FindObjectsOfType<InputField>().Select(f => $" {f.name} \"{f.text}\""))
+        .Concat(Object.FindObjectsOfType<Toggle>().Select(t => $" {t.name} {(t.isOn ? "on" : "off")}"));
 
     /// <summary>Outside the game panel, what is not on an open panel lies behind it.</summary>
     static bool OnPanel(Transform t) => t != null && (t.GetComponent<UIPanel>() != null || OnPanel(t.parent));
@@ -83,10 +92,25 @@ static class ScreenPrinter
             text.AppendLine(string.Join(" ", Enumerable.Range(0, cells.Width).Select(x => board[x, y])));
         }
         text.Append("tips:").AppendLine(string.Concat(tips.Select(t => " " + t.Key + " " + string.Join(" ", t.Value) + ";")));
+        if (cells.Any(c => Visible(c.GetComponent<Image>())))
+        {
+            text.AppendLine("cell colours:");
+            for (int y = cells.Height - 1; y >= 0; y--)
+                text.Append(y.ToString().PadLeft(3)).Append(' ').AppendLine(string.Join(" ",
+                    Enumerable.Range(0, cells.Width).Select(x => Letter(cells[x, y].GetComponent<Image>()))));
+        }
         foreach (var turns in Object.FindObjectsOfType<LeftTurnCountTip>())
         {
             text.AppendLine("turns left: " + turns.pieceTrans.Cast<Transform>().Count(t => t.gameObject.activeSelf));
         }
+    }
+
+    /// <summary>A cell's own colour, as the AI debugger paints it: blacK, Green, Blue, Red, White.</summary>
+    static char Letter(Image image)
+    {
+        if (!Visible(image)) return '.';
+        var colours = new[] { (Color.black, 'K'), (Color.green, 'G'), (Color.blue, 'B'), (Color.red, 'R'), (Color.white, 'W') };
+        return colours.FirstOrDefault(c => c.Item1 == image.color).Item2;
     }
 
     /// <summary>A stone marks the board; anything else shown on a cell is a tip.</summary>

@@ -5,7 +5,7 @@ using Xunit;
 /// <summary>The two-player game, started from the gomoku scene and played by its commands.</summary>
 public class GomokuGameTests
 {
-    static readonly string[] Local = { "click ToLocalMode", "wait 1.8" };
+    static readonly string[] Local = { "click ToLocalMode", "wait 2" };
 
     static ExampleRun Play(params string[] commands) => new ExampleRun("gomoku", Local.Concat(commands).Concat(new[] { "quit" }).ToArray());
 

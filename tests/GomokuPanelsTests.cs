@@ -6,7 +6,7 @@ public class GomokuPanelsTests
     [Fact]
     public void HomeOpensTheExitPopupWhichGoesBackToStartAndEscapeOnTheStartScreenQuits()
     {
-        var run = new ExampleRun("gomoku", "click ToLocalMode", "wait 1.8", "cell 7 7", "click ClickHome", "wait 0.2", "show",
+        var run = new ExampleRun("gomoku", "click ToLocalMode", "wait 2", "cell 7 7", "click ClickHome", "wait 0.2", "show",
             "wait 0.6", "show", "click Hide", "show", "key Escape", "wait 0.7", "show",
             "click ClickConfirm", "wait 2.5", "show", "key Escape", "wait 1", "show");
         var s = run.Screens;
@@ -25,10 +25,10 @@ public class GomokuPanelsTests
     [Fact]
     public void TheHelpPagesTurnOneByOneAndLeadBackToTheStartScreen()
     {
-        var run = new ExampleRun("gomoku", "click ToHelpPage", "wait 1.8", "show",
+        var run = new ExampleRun("gomoku", "click ToHelpPage", "wait 2", "show",
             "click ToNextPage", "wait 0.4", "show", "click ToNextPage", "click ToNextPage", "wait 0.4", "show",
             "click ToLastPage", "wait 0.4", "show", "click ToNextPage", "wait 0.4", "click BackToStart", "wait 2.5", "show",
-            "click ToHelpPage", "wait 1.8", "key Escape", "wait 2.5", "show", "quit");
+            "click ToHelpPage", "wait 2", "key Escape", "wait 2.5", "show", "quit");
         var s = run.Screens;
 
         Assert.Contains("panels: HelpPanel (masks open)", s[0]);

@@ -10,7 +10,7 @@ public class GomokuPuzzleTests
     [Fact]
     public void PuzzleModePlaysPuzzleSevenAgainstTheAIAndCountsTheTurnsLeft()
     {
-        var run = new ExampleRun("gomoku", "click ToPuzzleMode", "wait 1.8", "show",
+        var run = new ExampleRun("gomoku", "click ToPuzzleMode", "wait 2", "show",
             "cell 8 12", "cell 8 7", "wait 3", "show", "click ClickUndo", "wait 0.5", "show",
             "cell 8 12", "cell 8 7", "wait 3", "cell 9 1", "cell 9 7", "wait 2", "show", "quit");
         var s = run.Screens;

@@ -243,6 +243,10 @@ namespace UnityEngine
             return asset as T;
         }
 
+        /// <summary>Every object of the type in the scene, hidden ones too.</summary>
+        public static T[] FindObjectsOfTypeAll<T>() where T : Object =>
+            Host.gameObjects.Cast<Object>().Concat(Host.gameObjects.SelectMany(g => g.components)).OfType<T>().ToArray();
+
         public static T[] LoadAll<T>(string path) where T : Object =>
             assets.Where(a => a.Key.StartsWith(path.TrimEnd('/') + "/")).Select(a => a.Value).OfType<T>().ToArray();
     }

@@ -32,6 +32,8 @@ namespace ElbeMex.ChessBoard.Example
             // square is hovered.
             this.Register(Events.PointerEnter, ShowTip);
             this.Register(Events.PointerExit, HideTip);
+            this.Register("ClickGrid", ClickGrid);
+            this.Register("ClickPiece", ClickPiece);
         }
 
         private void OnDisable()

@@ -59,6 +59,22 @@ namespace ElbeMex.ChessBoard.Example
             image = canAddTipGo.GetComponent<Image>();
         }
 
+        /// <summary>
+        /// Click hands a click on to whoever takes "ClickGrid" and "ClickPiece": the mover while it
+        /// is enabled, the editor in edit mode.
+        /// </summary>
+        private void OnEnable()
+        {
+            this.Register("ClickGrid", ClickGrid);
+            this.Register("ClickPiece", ClickPiece);
+        }
+
+        private void OnDisable()
+        {
+            this.UnRegister("ClickGrid");
+            this.UnRegister("ClickPiece");
+        }
+
         // Start is called before the first frame update
         void Start()
         {
@@ -94,12 +110,12 @@ namespace ElbeMex.ChessBoard.Example
             if (GomokuGameController.Chessboard.GetGridState(actualPiecePos) == GridState.Empty)
             {
                 //当该格子上没有棋子时,点击该格子
-                ClickGrid(actualPiecePos);
+                this.SendMsg("ClickGrid", actualPiecePos);
             }
             else
             {
                 //当该格子上有棋子时
-                ClickPiece(actualPiecePos);
+                this.SendMsg("ClickPiece", actualPiecePos);
             }
             // Reset after the action, so later hovers stop drawing held-down hints.
             isClicking = false;
