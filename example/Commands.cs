@@ -15,10 +15,17 @@ class Commands
 
     public bool Waiting => clock.Elapsed.TotalSeconds < waitUntil;
 
-    public void Run(string line)
+    /// <summary>
+    /// False for what takes no frame: a show (which prints the screen as the command before it
+    /// left it, before the next frame), a blank line.
+    /// </summary>
+    public static bool TakesFrame(string line) => line.Trim() != "" && line.Trim().Split(' ')[0] != "show";
+
+    /// <summary>Applies one command; returns TakesFrame.</summary>
+    public bool Run(string line)
     {
         string[] words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
-        if (words.Length == 0) return;
+        if (words.Length == 0) return false;
         try
         {
             switch (words[0])
@@ -33,7 +40,7 @@ class Commands
                 case "deactivate": FindAny(words[1]).SetActive(false); break;
                 case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true)); break;
                 case "wait": waitUntil = clock.Elapsed.TotalSeconds + double.Parse(words[1], CultureInfo.InvariantCulture); break;
-                case "show": ScreenPrinter.Show(); break;
+                case "show": ScreenPrinter.Show(); return false;
                 case "quit": Application.Quit(); break;
                 default: Console.WriteLine("unknown command: " + line); break;
             }
@@ -42,6 +49,7 @@ class Commands
         {
             Console.WriteLine("bad command: " + line);
         }
+        return true;
     }
 
     static GameObject Find(string name)

@@ -7,7 +7,8 @@ using UnityEngine;
 
 /// <summary>
 /// Does the Unity player's part: builds the scene named on the command line, runs the player
-/// loop at about 60 frames a second and applies one typed command after each frame.
+/// loop at about 60 frames a second and applies one typed command after each frame (a show
+/// takes no frame).
 /// End of input quits.
 /// </summary>
 static class Program
@@ -25,12 +26,12 @@ static class Program
         }
         Host.LoadScene(build);
 
-        var lines = new BlockingCollection<string>();
+        var lines = new ConcurrentQueue<string>();
         new Thread(() =>
         {
             string line;
-            while ((line = Console.In.ReadLine()) != null) lines.Add(line);
-            lines.Add("quit");
+            while ((line = Console.In.ReadLine()) != null) lines.Enqueue(line);
+            lines.Enqueue("quit");
         }) { IsBackground = true }.Start();
 
         var commands = new Commands();
@@ -40,7 +41,14 @@ static class Program
         {
             Host.Frame();
             frame++;
-            if (!Host.QuitRequested && !commands.Waiting && lines.TryTake(out string command)) commands.Run(command);
+            // One command that acts a frame, with the shows that come before or after it: a show
+            // takes no frame.
+            bool acted = false;
+            while (!Host.QuitRequested && !commands.Waiting && lines.TryPeek(out string command) && !(acted && Commands.TakesFrame(command)))
+            {
+                lines.TryDequeue(out command);
+                acted |= commands.Run(command);
+            }
             int ahead = (int)(frame * 1000 / 60 - clock.ElapsedMilliseconds);
             if (ahead > 0) Thread.Sleep(ahead);
         }

@@ -8,6 +8,8 @@ static class Scenes
     static readonly Dictionary<string, Action> all = new Dictionary<string, Action>
     {
         { "gomoku", GomokuScene.Build },
+        { "network", NetworkScenes.Chat },
+        { "tester", NetworkScenes.Tester },
     };
 
     public static IEnumerable<string> Names => all.Keys;

@@ -24,11 +24,13 @@ static class ScreenPrinter
         var text = new StringBuilder("== screen ==\n");
         text.Append("panels:").AppendLine(string.Concat(Object.FindObjectsOfType<UIPanel>().Select(Panel)));
         bool gameOpen = Object.FindObjectOfType<GamePanel>() != null;
-        var buttons = Object.FindObjectsOfType<Button>().Where(b => gameOpen || OnPanel(b.transform)).ToArray();
+        bool panelOpen = Object.FindObjectOfType<UIPanel>() != null;
+        bool Shown(Transform t) => gameOpen || !panelOpen || OnPanel(t);
+        var buttons = Object.FindObjectsOfType<Button>().Where(b => Shown(b.transform)).ToArray();
         text.Append("buttons:").AppendLine(string.Concat(buttons.Select(b =>
             " " + b.name + Quote(b.GetComponentInChildren<Text>()) + (b.interactable ? "" : " (off)") + Colour(b.GetComponent<Image>()))));
-        if (gameOpen) text.Append("controls:").AppendLine(string.Concat(Controls()));
-        foreach (var label in Object.FindObjectsOfType<Text>().Where(t => Visible(t) && t.text != "" && (gameOpen || OnPanel(t.transform))
+        if (gameOpen || !panelOpen) text.Append("controls:").AppendLine(string.Concat(Controls()));
+        foreach (var label in Object.FindObjectsOfType<Text>().Where(t => Visible(t) && t.text != "" && Shown(t.transform)
             && !buttons.Any(b => t.transform.parent == b.transform)))
         {
             var p = label.transform.position;
@@ -49,10 +51,10 @@ static class ScreenPrinter
         .Concat(Object.FindObjectsOfType<InputField>().Select(f => $" {f.name} \"{f.text}\""))
         .Concat(Object.FindObjectsOfType<Toggle>().Select(t => $" {t.name} {(t.isOn ? "on" : "off")}"));
 
-    /// <summary>Outside the game panel, what is not on an open panel lies behind it.</summary>
+    /// <summary>Outside the game panel, what is not on an open panel lies behind the panel.</summary>
     static bool OnPanel(Transform t) => t != null && (t.GetComponent<UIPanel>() != null || OnPanel(t.parent));
 
-    static string Quote(Text t) => t == null ? "" : " \"" + t.text + "\"";
+    static string Quote(Text t) => t == null ? "" : " \"" + t.text.Replace("\n", "\\n") + "\"";
 
     static string Panel(UIPanel panel)
     {

@@ -23,6 +23,9 @@ class ExampleRun
             RedirectStandardOutput = true,
             StandardOutputEncoding = new UTF8Encoding(false),
         };
+        // As README says: mono's default, preemptive suspend sometimes crashes the runtime when a
+        // thread is aborted in the middle of a search (the AI's stop button, CheckmateTester's P).
+        start.EnvironmentVariables["MONO_THREADS_SUSPEND"] = "hybrid";
         using (var process = Process.Start(start))
         {
             var output = process.StandardOutput.ReadToEndAsync();
@@ -38,6 +41,10 @@ class ExampleRun
             Output = output.Result;
         }
     }
+
+    /// <summary>The gomoku scene's two-player game, then the commands, then quit.</summary>
+    public static ExampleRun Local(params string[] commands) =>
+        new ExampleRun("gomoku", new[] { "click ToLocalMode", "wait 2" }.Concat(commands).Concat(new[] { "quit" }).ToArray());
 
     public static string Root
     {

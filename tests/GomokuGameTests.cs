@@ -5,10 +5,6 @@ using Xunit;
 /// <summary>The two-player game, started from the gomoku scene and played by its commands.</summary>
 public class GomokuGameTests
 {
-    static readonly string[] Local = { "click ToLocalMode", "wait 2" };
-
-    static ExampleRun Play(params string[] commands) => new ExampleRun("gomoku", Local.Concat(commands).Concat(new[] { "quit" }).ToArray());
-
     [Fact]
     public void TheStartScreenSlidesItsTitlesInAndOpensItsMasks()
     {
@@ -26,7 +22,7 @@ public class GomokuGameTests
     [Fact]
     public void PlayersTakeTurnsNoStoneBesideItsOwnColourAndWhiteHasOneUnlimitedPlacement()
     {
-        var run = Play("cell 7 7", "cell 3 3", "cell 8 8", "show",
+        var run = ExampleRun.Local("cell 7 7", "cell 3 3", "cell 8 8", "show",
             "cell 10 10", "show", "cell 3 4", "cell 12 12", "cell 4 4", "show",
             "click ClickRestart", "cell 7 7", "cell 3 3", "cell 10 10", "cell 1 1", "cell 12 12", "cell 3 4", "show");
         var s = run.Screens;
@@ -49,7 +45,7 @@ public class GomokuGameTests
     [Fact]
     public void AClickOnOnesOwnStoneShowsItsTargetsAndAClickOnATargetSlidesItThere()
     {
-        var run = Play("cell 7 7", "cell 3 3", "cell 7 7", "show",
+        var run = ExampleRun.Local("cell 7 7", "cell 3 3", "cell 7 7", "show",
             "cell 7 10", "wait 0.5", "show",
             "cell 3 3", "cell 9 9", "show");
         var s = run.Screens;
@@ -73,7 +69,7 @@ public class GomokuGameTests
     [Fact]
     public void FourInARowWinsBlinksAndEndsTheGame()
     {
-        var run = Play("cell 2 5", "cell 10 12", "cell 4 5", "cell 12 12", "cell 3 8", "cell 10 10",
+        var run = ExampleRun.Local("cell 2 5", "cell 10 12", "cell 4 5", "cell 12 12", "cell 3 8", "cell 10 10",
             "cell 3 8", "cell 3 5", "cell 12 10", "cell 5 8", "cell 14 14", "cell 5 8", "cell 5 5",
             "wait 0.35", "show", "wait 1.5", "show", "cell 0 0", "cell 13 2", "show");
         var s = run.Screens;
@@ -87,12 +83,12 @@ public class GomokuGameTests
     [Fact]
     public void UndoTakesBackTheLastStepAndRestartStartsANewGame()
     {
-        var run = Play("cell 7 7", "cell 3 3", "cell 7 7", "cell 7 10", "wait 0.5", "click ClickUndo", "wait 0.5", "show",
+        var run = ExampleRun.Local("cell 7 7", "cell 3 3", "cell 7 7", "cell 7 10", "wait 0.5", "click ClickUndo", "wait 0.5", "show",
             "click ClickUndo", "show", "click ClickRestart", "show");
         var s = run.Screens;
 
         Assert.Equal(('X', '.', 'O'), (ExampleRun.Stone(s[0], 7, 7), ExampleRun.Stone(s[0], 7, 10), ExampleRun.Stone(s[0], 3, 3)));
-        Assert.Equal(2, run.Count("返回到上一步"));
+        Assert.Equal(2, run.Count("返回到上一步\n"));
         Assert.Contains("last (3, 3)", s[0]);
 
         Assert.Equal('.', ExampleRun.Stone(s[1], 3, 3));
@@ -105,7 +101,7 @@ public class GomokuGameTests
     [Fact]
     public void EachActionPlaysItsSound()
     {
-        var run = Play("cell 7 7", "cell 3 3", "cell 7 7", "cell 7 10", "cell 3 3", "cell 9 9", "click ClickUndo", "click ClickRestart");
+        var run = ExampleRun.Local("cell 7 7", "cell 3 3", "cell 7 7", "cell 7 10", "cell 3 3", "cell 9 9", "click ClickUndo", "click ClickRestart");
 
         var sounds = Regex.Matches(run.Output, @"\[audio\] (\w+)").Cast<Match>().Select(m => m.Groups[1].Value);
         Assert.Equal(new[] { "Button", "Add", "Add", "Move", "Error", "Error", "Restart" }, sounds);

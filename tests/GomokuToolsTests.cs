@@ -5,20 +5,16 @@ using Xunit;
 /// <summary>The board editor, the record strings, the debug tools and the player options.</summary>
 public class GomokuToolsTests
 {
-    static readonly string[] Local = { "click ToLocalMode", "wait 2" };
-
-    static ExampleRun Play(params string[] commands) => new ExampleRun("gomoku", Local.Concat(commands).Concat(new[] { "quit" }).ToArray());
-
     static string Board(string screen, params (int x, int y)[] cells) =>
         string.Concat(cells.Select(c => ExampleRun.Stone(screen, c.x, c.y)));
 
     [Fact]
     public void TheEditorPlacesAndRemovesStonesWithItsBrushesAndReshapesTheBoard()
     {
-        var run = Play("show", "activate btn_Mode", "click btn_Mode", "hover 7 7", "show",
+        var run = ExampleRun.Local("show", "activate btn_Mode", "click btn_Mode", "hover 7 7", "show",
             "cell 7 7", "cell 8 7", "key W", "hover 3 3", "show",
             "cell 3 3", "click ChangeEditOption0", "hover 8 7", "show",
-            "cell 8 7", "hover 3 3", "rightclick", "key B", "key Space", "show",
+            "cell 8 7", "hover 3 3", "rightclick", "key B", "key Space", "wait 0", "show",
             "click ClickMove0", "click ClickHorizontalFlip", "click ClickVerticalFlip", "click ClickReverse", "show",
             "click ClickLoad", "show", "click ClickReturn", "show",
             "click btn_Mode", "cell 0 0", "show");
@@ -60,11 +56,11 @@ public class GomokuToolsTests
     [Fact]
     public void ACopiedStepsStringReplaysTheGameAndACopiedPuzzleStringGivesTheSameBoard()
     {
-        var first = Play("cell 7 7", "cell 3 3", "cell 10 10", "cell 3 3", "cell 3 6", "wait 0.5",
+        var first = ExampleRun.Local("cell 7 7", "cell 3 3", "cell 10 10", "cell 3 3", "cell 3 6", "wait 0.5",
             "click CopyStepsString", "click CopyPuzzleString", "show");
         var copied = Regex.Matches(first.Output, "已复制文本：(\\S+)").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
 
-        var second = Play("type input_Record " + copied[0], "click InputRecord", "wait 0.5", "show",
+        var second = ExampleRun.Local("type input_Record " + copied[0], "click InputRecord", "wait 0.5", "show",
             "click ClickRestart", "type input_Record " + copied[1], "click InputPuzzleString", "show");
 
         Assert.Equal("XOX", Board(first.Screens[0], (7, 7), (3, 6), (10, 10)));
@@ -77,7 +73,7 @@ public class GomokuToolsTests
     public void TheDebugToolsLogShapesColourStrategiesAndSearchOnAThread()
     {
         // Black: an open three in row 7 with sliders at (8, 2) and, in the second board, (9, 2).
-        var run = Play("type input_Record AG9wcSb/MLA=", "click InputPuzzleString", "key O", "key W", "show", "show",
+        var run = ExampleRun.Local("type input_Record AG9wcSb/MLA=", "click InputPuzzleString", "key O", "key W", "wait 0", "show", "wait 0.1", "show",
             "key S", "wait 4", "key D", "wait 3",
             "type input_Record AG9wcSf/MLA=", "click InputPuzzleString", "key C", "key T",
             "type input_Record ALYUm8t1z/8gTaq7Yjc=", "click InputPuzzleString", "key S", "wait 0.5", "key P", "wait 2");
@@ -109,7 +105,7 @@ public class GomokuToolsTests
     [Fact]
     public void ChoosingTheAIForTheSideToMoveMakesItPlay()
     {
-        var run = Play("select BlackPlayer 1", "wait 2", "cell 3 3", "wait 3", "show",
+        var run = ExampleRun.Local("select BlackPlayer 1", "wait 2", "cell 3 3", "wait 3", "show",
             "select BlackPlayer 0", "select AILevel 3", "cell 0 14", "cell 14 0", "wait 1", "show");
         var s = run.Screens;
 
