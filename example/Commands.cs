@@ -12,8 +12,12 @@ class Commands
     readonly Stopwatch clock = Stopwatch.StartNew();
     double waitUntil;
     GameObject hovered;
+    GameObject dragged;
+    Vector3 dragFrom, dragTo;
+    int dragStep;
+    const int DragFrames = 5;
 
-    public bool Waiting => clock.Elapsed.TotalSeconds < waitUntil;
+    public bool Waiting => clock.Elapsed.TotalSeconds < waitUntil || dragged != null;
 
     /// <summary>
     /// False for what takes no frame: a show (which prints the screen as the command before it
@@ -34,6 +38,7 @@ class Commands
                 case "cell": Cell(Cell(words[1], words[2])); break;
                 case "hover": PointTo(words.Length > 2 ? Cell(words[1], words[2]) : Find(words[1])); break;
                 case "rightclick": Input.PressMouseButton(1); break;
+                case "drag": Drag(Find(words[1]), words[2].Split(' ')); break;
                 case "type": Type(Find(words[1]).GetComponent<InputField>(), words.Length > 2 ? words[2] : ""); break;
                 case "select": Find(words[1]).GetComponent<Dropdown>().value = int.Parse(words[2]); break;
                 case "activate": FindAny(words[1]).SetActive(true); break;
@@ -57,6 +62,39 @@ class Commands
         var go = GameObject.Find(name);
         if (go == null) throw new ArgumentException("no active object " + name);
         return go;
+    }
+
+    /// <summary>
+    /// The mouse presses on go (OnMouseDown, a pointer click), moves to (x, y) over a few frames
+    /// (OnMouseDrag each frame) and lets go a frame later (OnMouseUp, pointer up): see Tick.
+    /// </summary>
+    void Drag(GameObject go, string[] to)
+    {
+        dragged = go;
+        dragFrom = go.transform.position;
+        dragTo = new Vector3(float.Parse(to[0], CultureInfo.InvariantCulture), float.Parse(to[1], CultureInfo.InvariantCulture));
+        dragStep = 0;
+        Input.mousePosition = dragFrom;
+        Input.PressMouseButton(0);
+        go.SendMessage("OnMouseDown");
+        ExecuteEvents.ExecuteHierarchy(go, Pointer, ExecuteEvents.pointerDownHandler);
+        ExecuteEvents.ExecuteHierarchy(go, Pointer, ExecuteEvents.pointerClickHandler);
+    }
+
+    /// <summary>Moves a drag on by one frame; called at each frame boundary.</summary>
+    public void Tick()
+    {
+        if (dragged == null) return;
+        dragStep++;
+        if (dragStep <= DragFrames)
+        {
+            Input.mousePosition = Vector3.LerpUnclamped(dragFrom, dragTo, dragStep / (float)DragFrames);
+            dragged.SendMessage("OnMouseDrag");
+            return;
+        }
+        dragged.SendMessage("OnMouseUp");
+        ExecuteEvents.ExecuteHierarchy(dragged, Pointer, ExecuteEvents.pointerUpHandler);
+        dragged = null;
     }
 
     /// <summary>What ticking an object's box in the editor reaches: hidden objects too.</summary>
@@ -93,6 +131,7 @@ class Commands
     void Click(GameObject go)
     {
         PointTo(go);
+        Input.PressMouseButton(0);
         ExecuteEvents.ExecuteHierarchy(go, Pointer, ExecuteEvents.pointerDownHandler);
         ExecuteEvents.ExecuteHierarchy(go, Pointer, ExecuteEvents.pointerUpHandler);
         ExecuteEvents.ExecuteHierarchy(go, Pointer, ExecuteEvents.pointerClickHandler);

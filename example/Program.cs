@@ -43,6 +43,7 @@ static class Program
             frame++;
             // One command that acts a frame, with the shows that come before or after it: a show
             // takes no frame.
+            commands.Tick();
             bool acted = false;
             while (!Host.QuitRequested && !commands.Waiting && lines.TryPeek(out string command) && !(acted && Commands.TakesFrame(command)))
             {

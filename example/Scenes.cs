@@ -10,6 +10,7 @@ static class Scenes
         { "gomoku", GomokuScene.Build },
         { "network", NetworkScenes.Chat },
         { "tester", NetworkScenes.Tester },
+        { "library", LibraryScene.Build },
     };
 
     public static IEnumerable<string> Names => all.Keys;

@@ -38,10 +38,26 @@ static class ScreenPrinter
             text.AppendLine($"text {label.transform.parent?.name}/{label.name}{Quote(label)} at ({p.x:0}, {p.y:0})");
         }
         Board(text);
+        Library(text);
         Console.Write(text.Append("== end ==\n").ToString());
     }
 
     static bool Visible(Graphic g) => g.color.a > 0.01f;
+
+    /// <summary>The library's components, as the screen shows them.</summary>
+    static void Library(StringBuilder text)
+    {
+        foreach (var arrow in Object.FindObjectsOfType<Arrow>())
+        {
+            var line = arrow.transform.Find("Line");
+            var head = arrow.transform.Find("ArrowHead");
+            text.AppendLine($"arrow {arrow.name} from {arrow.Start} to {arrow.End}: turned {arrow.transform.rotation.zAngle:0.0}, line {line.localScale.x:0.0} long at {line.localPosition.x:0.0}, head at {head.localPosition.x:0.0}, colour {line.GetComponent<SpriteRenderer>().color}");
+        }
+        foreach (var drag in Object.FindObjectsOfType<Dragable>()) text.AppendLine($"{drag.name} at {drag.transform.position}");
+        foreach (var drag in Object.FindObjectsOfType<DragableUI>()) text.AppendLine($"{drag.name} at {drag.transform.position}");
+        foreach (var tip in Object.FindObjectsOfType<ShowWhenPointOn>()) text.AppendLine($"{tip.name}: {tip.ShowingGO.name} {(tip.ShowingGO.activeSelf ? "shown" : "hidden")}");
+        foreach (var mesh in Object.FindObjectsOfType<ElbeMex.Note.MeshNote>()) text.AppendLine($"{mesh.name} vertices {string.Join(" ", mesh.GetComponent<MeshFilter>().mesh.vertices)}");
+    }
 
     static string Colour(Image image) => image == null || image.color == Color.white ? "" :
         $" #{(int)(image.color.r * 255):X2}{(int)(image.color.g * 255):X2}{(int)(image.color.b * 255):X2}";

@@ -8,7 +8,7 @@ namespace ElbeMex.ChessBoard
     /// </summary>
     public static class Vector2IntExtension
     {
-        public static void SetNegaOne(this Vector2Int origin)
+        public static void SetNegaOne(this ref Vector2Int origin)
         {
             origin = new Vector2Int(-1, -1);
         }
@@ -56,14 +56,12 @@ namespace ElbeMex.ChessBoard
             if (within < 0)
                 return null;
             List<Vector2Int> adjacents = new List<Vector2Int>();
-            var maxBound = new Vector2Int(Mathf.FloorToInt(within), 0);
-            while (maxBound.y < maxBound.x)
-            {
-                maxBound.x = 1;
-                while (maxBound.magnitude <= within)
-                    maxBound.x += 1;
-                maxBound.y += 1;
-            }
+            int maxBound = Mathf.FloorToInt(within);
+            // Every other cell whose offset from origin is at most within long.
+            for (int x = -maxBound; x <= maxBound; x++)
+                for (int y = -maxBound; y <= maxBound; y++)
+                    if ((x != 0 || y != 0) && new Vector2Int(x, y).magnitude <= within)
+                        adjacents.Add(origin + new Vector2Int(x, y));
             return adjacents.ToArray();
         }
 
@@ -72,9 +70,9 @@ namespace ElbeMex.ChessBoard
         /// </summary>
         public static int RectDistance(this Vector2Int origin, Vector2Int other) => Mathf.Abs(origin.x - other.x) + Mathf.Abs(origin.y - other.y);
 
-        public static int XDistance(this Vector2Int origin, Vector2Int other) => Mathf.Max(origin.x - other.x);
+        public static int XDistance(this Vector2Int origin, Vector2Int other) => Mathf.Abs(origin.x - other.x);
 
-        public static int YDistance(this Vector2Int origin, Vector2Int other) => Mathf.Max(origin.y - other.y);
+        public static int YDistance(this Vector2Int origin, Vector2Int other) => Mathf.Abs(origin.y - other.y);
 
         //返回直接到达另一个点的中间位置(不包含另一个点)
         public static Vector2Int[] GetPath(this Vector2Int origin, Vector2Int other)

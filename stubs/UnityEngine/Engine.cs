@@ -122,7 +122,7 @@ namespace UnityEngine
 
         /// <summary>Runs a message such as Awake or Update, as Unity does: private ones too, and an
         /// exception is logged, not thrown.</summary>
-        static void Call(MonoBehaviour b, string message)
+        internal static void Call(MonoBehaviour b, string message)
         {
             var key = (b.GetType(), message);
             if (!messages.TryGetValue(key, out var method))

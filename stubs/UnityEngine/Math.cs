@@ -167,12 +167,6 @@ namespace UnityEngine
     public static class Mathf
     {
         public static int Abs(int value) => Math.Abs(value);
-        public static int Max(params int[] values)
-        {
-            int result = values.Length > 0 ? values[0] : 0;
-            foreach (int v in values) result = Math.Max(result, v);
-            return result;
-        }
         public static int FloorToInt(float f) => (int)Math.Floor(f);
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
     }

@@ -153,6 +153,12 @@ namespace UnityEngine
             return component != null;
         }
 
+        /// <summary>Runs the named method on every script of this object, as Unity's messages do.</summary>
+        public void SendMessage(string methodName)
+        {
+            foreach (var behaviour in components.OfType<MonoBehaviour>().ToList()) Host.Call(behaviour, methodName);
+        }
+
         /// <summary>The first active object of that name in the scene.</summary>
         public static GameObject Find(string name) =>
             Host.gameObjects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
