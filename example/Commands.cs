@@ -65,8 +65,9 @@ class Commands
     }
 
     /// <summary>
-    /// The mouse presses on go (OnMouseDown, a pointer click), moves to (x, y) over a few frames
-    /// (OnMouseDrag each frame) and lets go a frame later (OnMouseUp, pointer up): see Tick.
+    /// The mouse presses on go (OnMouseDown, pointer down and click), moves to (x, y) over a few
+    /// frames (begin drag, OnMouseDrag each frame) and lets go a frame later (OnMouseUp, pointer
+    /// up, end drag): see Tick.
     /// </summary>
     void Drag(GameObject go, string[] to)
     {
@@ -89,11 +90,13 @@ class Commands
         if (dragStep <= DragFrames)
         {
             Input.mousePosition = Vector3.LerpUnclamped(dragFrom, dragTo, dragStep / (float)DragFrames);
+            if (dragStep == 1) ExecuteEvents.ExecuteHierarchy(dragged, Pointer, ExecuteEvents.beginDragHandler);
             dragged.SendMessage("OnMouseDrag");
             return;
         }
         dragged.SendMessage("OnMouseUp");
         ExecuteEvents.ExecuteHierarchy(dragged, Pointer, ExecuteEvents.pointerUpHandler);
+        ExecuteEvents.ExecuteHierarchy(dragged, Pointer, ExecuteEvents.endDragHandler);
         dragged = null;
     }
 

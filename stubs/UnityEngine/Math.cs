@@ -46,7 +46,7 @@ namespace UnityEngine
         public void Set(float newX, float newY, float newZ) { x = newX; y = newY; z = newZ; }
 
         public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
-        public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
+        internal static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
 
         /// <summary>The unsigned angle in degrees, 0 to 180.</summary>
         public static float Angle(Vector3 from, Vector3 to)
@@ -105,7 +105,7 @@ namespace UnityEngine
 
         public static Quaternion identity => new Quaternion(0, 0, 0, 1);
 
-        public static Quaternion AngleAxis(float angle, Vector3 axis)
+        internal static Quaternion AngleAxis(float angle, Vector3 axis)
         {
             Vector3 n = axis.normalized;
             double half = angle * Math.PI / 360;
@@ -113,7 +113,7 @@ namespace UnityEngine
             return new Quaternion(n.x * s, n.y * s, n.z * s, (float)Math.Cos(half));
         }
 
-        public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
+        internal static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
 
         public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
             a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
@@ -168,7 +168,7 @@ namespace UnityEngine
     {
         public static int Abs(int value) => Math.Abs(value);
         public static int FloorToInt(float f) => (int)Math.Floor(f);
-        public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
+        internal static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
     }
 
     public static class Random

@@ -177,8 +177,6 @@ namespace UnityEngine
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
 
         public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
-
-        public bool TryGetComponent<T>(out T component) => gameObject.TryGetComponent(out component);
     }
 
     public class Transform : Component, IEnumerable
@@ -195,8 +193,6 @@ namespace UnityEngine
         public Transform parent { get => parentTransform; set => SetParent(value); }
 
         public int childCount => children.Count;
-
-        public Transform GetChild(int index) => children[index];
 
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
@@ -227,7 +223,7 @@ namespace UnityEngine
             set => localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value;
         }
 
-        public Vector3 lossyScale
+        internal Vector3 lossyScale
         {
             get
             {
@@ -304,10 +300,7 @@ namespace UnityEngine
         public static void print(object message) => Debug.Log(message);
     }
 
-    public class ScriptableObject : Object
-    {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)Activator.CreateInstance(typeof(T), true);
-    }
+    public class ScriptableObject : Object { }
 
     public sealed class Coroutine
     {

@@ -147,16 +147,11 @@ namespace UnityEngine.UI
 
     public class Toggle : Selectable, IPointerClickHandler
     {
-        public class ToggleEvent : UnityEvent<bool> { }
-
         public bool isOn;
-        public ToggleEvent onValueChanged = new ToggleEvent();
 
         public void OnPointerClick(PointerEventData eventData)
         {
-            if (!gameObject.activeInHierarchy || !interactable) return;
-            isOn = !isOn;
-            onValueChanged.Invoke(isOn);
+            if (gameObject.activeInHierarchy && interactable) isOn = !isOn;
         }
     }
 
