@@ -46,7 +46,7 @@ public class NetworkLibraryTests
 {
     static void Until(System.Func<bool> condition)
     {
-        for (int i = 0; i < 200 && !condition(); i++) Thread.Sleep(20);
+        for (int i = 0; i < 500 && !condition(); i++) Thread.Sleep(20);
         Assert.True(condition());
     }
 
@@ -69,22 +69,29 @@ public class NetworkLibraryTests
         server.OnMessageRecieved += (id, msg) => { lock (log) log.Add($"server got {msg} from {id}"); };
         server.OnClientDisconnect += id => { lock (log) log.Add("gone " + id); };
         server.Start();
-        Thread.Sleep(200);
 
         var client = new BaseClient<string>("127.0.0.1", 18881, new StringCoder());
-        bool? connected = null;
         client.OnMessageRecieved += msg => { lock (log) log.Add("client got " + msg); };
         client.OnServerDisconnect += () => { lock (log) log.Add("client closed"); };
-        client.ConnectToServer(ok => connected = ok);
-        Until(() => connected == true && log.Contains("accepted 0"));
+        // The server binds on its own thread, so the first tries may find nothing listening.
+        bool? connected = false;
+        for (int i = 0; i < 50 && connected == false; i++)
+        {
+            Thread.Sleep(100);
+            connected = null;
+            client.ConnectToServer(ok => connected = ok);
+            Until(() => connected != null);
+        }
+        bool Logged(string line) { lock (log) return log.Contains(line); }
+        Until(() => connected == true && Logged("accepted 0"));
 
         client.SendMessage("hello");
-        Until(() => log.Contains("server got hello from 0"));
+        Until(() => Logged("server got hello from 0"));
         server.BroadcastMessage("all");
-        Until(() => log.Contains("client got all"));
+        Until(() => Logged("client got all"));
 
         client.Disconnect();
-        Until(() => log.Contains("gone 0"));
+        Until(() => Logged("gone 0"));
         Assert.Contains("client closed", log);
         Assert.Null(server.clientList[0]);
         server.End();

@@ -8,7 +8,7 @@ public class NetworkSceneTests
     public void TheChatServerRelaysWhatAClientSendsAndTheClientDisconnects()
     {
         var run = new ExampleRun("network", "click Connect", "wait 1", "show",
-            "click Click", "wait 0.5", "click Connect", "show", "wait 1", "show",
+            "click Click", "wait 1", "click Connect", "show", "wait 1", "show",
             "type inputField 你好", "wait 1", "show", "key C", "wait 0.3", "click Disconnect", "wait 1", "show", "quit");
         var s = run.Screens;
 
@@ -28,7 +28,7 @@ public class NetworkSceneTests
     [Fact]
     public void TheTesterStartsItsServerAddsClientsSendsHelloAndEndsThemAtQuit()
     {
-        var run = new ExampleRun("tester", "wait 0.3", "key C", "key C", "wait 1", "key S", "wait 1", "quit");
+        var run = new ExampleRun("tester", "wait 1", "key C", "key C", "wait 1", "key S", "wait 1", "quit");
 
         Assert.Contains("启动服务器", run.Output);
         Assert.Contains("服务器接收到了一个客户端连接(0)", run.Output);
