@@ -23,9 +23,6 @@ class ExampleRun
             RedirectStandardOutput = true,
             StandardOutputEncoding = new UTF8Encoding(false),
         };
-        // As README says: mono's default, preemptive suspend sometimes crashes the runtime when a
-        // thread is aborted in the middle of a search (the AI's stop button, CheckmateTester's P).
-        start.EnvironmentVariables["MONO_THREADS_SUSPEND"] = "hybrid";
         using (var process = Process.Start(start))
         {
             var output = process.StandardOutput.ReadToEndAsync();
