@@ -24,6 +24,8 @@ static class Program
             Console.Error.WriteLine("usage: Example.exe SCENE   (scenes: " + string.Join(", ", Scenes.Names) + ")");
             return 2;
         }
+        // The player's window, which the scenes' layout assumes.
+        Screen.SetResolution(1920, 1080, false);
         Host.LoadScene(build);
 
         var lines = new ConcurrentQueue<string>();

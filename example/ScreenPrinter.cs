@@ -34,7 +34,7 @@ static class ScreenPrinter
             && !buttons.Any(b => t.transform.parent == b.transform)))
         {
             var p = label.transform.position;
-            if (Math.Abs(p.x) > 960 || Math.Abs(p.y) > 540) continue;
+            if (Math.Abs(p.x) > Screen.width / 2 || Math.Abs(p.y) > Screen.height / 2) continue;
             text.AppendLine($"text {label.transform.parent?.name}/{label.name}{Quote(label)} at ({p.x:0}, {p.y:0})");
         }
         Board(text);
