@@ -9,7 +9,9 @@ public class NetworkSceneTests
     {
         var run = new ExampleRun("network", "click Connect", "wait 1", "show",
             "click Click", "wait 1", "click Connect", "show", "wait 1", "show",
-            "type inputField 你好", "wait 1", "show", "key C", "wait 0.3", "click Disconnect", "wait 1", "show", "quit");
+            "type inputField 你好", "wait 1", "show", "key C", "wait 0.3", "click Disconnect", "wait 1", "show",
+            "click Connect", "wait 1", "click Click", "wait 1", "show", "click Disconnect", "wait 0.5",
+            "click Click", "wait 1", "click Connect", "wait 1", "type inputField again", "wait 1", "show", "quit");
         var s = run.Screens;
 
         Assert.Contains("buttons: Click \"启动服务器\" Connect \"连接失败，请重试\"", s[0]);
@@ -23,6 +25,12 @@ public class NetworkSceneTests
 
         Assert.Contains("buttons: Click \"关闭服务器\" Connect \"连接服务器\"\n", s[4]);
         Assert.Contains("客户端0断开", run.Output);
+
+        // The button stops the server with the client connected; it starts again on the same port.
+        Assert.Contains("buttons: Click \"启动服务器\" Disconnect \"断开连接\"\n", s[5]);
+        Assert.Contains("buttons: Click \"关闭服务器\" Disconnect \"断开连接\"\n", s[6]);
+        Assert.Contains("text Client/txt_Message \"客户端0：你好\\n客户端0：again\\n\"", s[6]);
+        Assert.DoesNotContain("Exception", run.Output);
     }
 
     [Fact]

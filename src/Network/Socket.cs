@@ -37,6 +37,7 @@ namespace ElbeMex.Network
         public event Action<int, T> OnMessageRecieved;
 
         private Thread connectThread;
+        private Socket listenSocket;
         private List<Thread> listenerThread = new List<Thread>();
         /// <summary>
         /// Freed slots are set to null and later reused, so indices stay stable and callers must
@@ -58,9 +59,13 @@ namespace ElbeMex.Network
         }
         public void End()
         {
-            // Thread.Abort is not supported on every .NET runtime; the listening socket is not
-            // closed here.
+            // Thread.Abort is not supported on every .NET runtime.
             connectThread.Abort();
+            listenSocket.Close();
+            foreach (Thread thread in listenerThread)
+            {
+                thread.Abort();
+            }
             for (int i = 0; i < clientList.Count; i++)
             {
                 if (clientList[i] != null)
@@ -80,7 +85,7 @@ namespace ElbeMex.Network
         public void ListenForClient()
         {
             // Listens on Address:Port with a backlog of 100 pending connections.
-            Socket client = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+            Socket client = listenSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
             client.Bind(new IPEndPoint(Address, Port));//IP:端口 绑定
             client.Listen(100);//开始监听
 

@@ -52,10 +52,9 @@ namespace ElbeMex.Network.Example
     
         public void Click()
         {
-            // When isServerStart is true, only the label changes; nothing in this method sets
-            // isServerStart.
             if (isServerStart)
             {
+                server.End();
                 button.GetComponentInChildren<Text>().text = "启动服务器";
             }
             else
@@ -63,6 +62,7 @@ namespace ElbeMex.Network.Example
                 server.Start();
                 button.GetComponentInChildren<Text>().text = "关闭服务器";
             }
+            isServerStart = !isServerStart;
         }
 
         //广播到每个客户端
