@@ -96,6 +96,8 @@ public class GomokuGameTests
 
         Assert.Equal(new string('.', 225), ExampleRun.Stones(s[2]));
         Assert.Contains("TurnTip/Text \"玩家回合\"", s[2]);
+        Assert.Contains("text PlayerTip/txt_Child \"新一局游戏\"", s[2]);
+        Assert.Equal(2, run.Count("新一局游戏\n"));
     }
 
     [Fact]

@@ -170,6 +170,7 @@ namespace ElbeMex.ChessBoard.Example
             //游戏开始
             gameState.GameStart();
             Notify();
+            this.SendMsg(Events.NewGame, null);
         }
 
         /// <summary>
