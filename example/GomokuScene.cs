@@ -32,6 +32,8 @@ static class GomokuScene
             Button("ChangeEditOption" + i, edit, label, () => options.ChangeEditOption(i))).ToArray();
         Button("ClickLoad", edit, "读取", options.ClickLoad);
         Button("ClickReturn", edit, "返回", options.ClickReturn);
+        Button("AddPuzzle", edit, "新增关卡", options.AddPuzzle);
+        Button("ClickWrite", edit, "保存", options.ClickWrite);
         for (int i = 0; i < 4; i++)
         {
             int direction = i;

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using ElbeMex.ChessBoard.Example;
 using UnityEngine;
 using Xunit;
@@ -33,6 +34,36 @@ public class GomokuPuzzleTests
         Assert.Contains("win (6, 7) (7, 7) (8, 7) (9, 7);", s[3]);
         Assert.Contains("turns left: 1", s[3]);
         Assert.Contains("TODO:玩家赢", run.Output);
+    }
+
+    /// <summary>Runs in this class, beside the test that finds no puzzle 1, and deletes the puzzle it makes.</summary>
+    [Fact]
+    public void TheEditorSavesTheBoardAsANewPuzzleAndWritesALoadedOneBack()
+    {
+        string file = Path.Combine(ExampleRun.Root, "Assets/Resources/Puzzle/1.asset");
+        Assert.False(File.Exists(file));
+        try
+        {
+            ExampleRun.Local("activate btn_Mode", "click btn_Mode", "cell 7 7", "cell 8 7", "key W", "cell 3 3",
+                "click tog_IsPlayerBlack", "click tog_TurnCount2", "type input_Difficulty 3", "type input_Description 两子连线", "click AddPuzzle");
+            string added = File.ReadAllText(file);
+            Assert.Contains("  m_Name: 1\n  pattern:\n    blackPosition:\n    - {x: 7, y: 7}\n    - {x: 8, y: 7}\n    whitePosition:\n    - {x: 3, y: 3}\n", added);
+            Assert.Contains("  isPlayerBlack: 1\n  leftTurnCount: 2\n  difficulty: 3\n  description: 两子连线", added);
+
+            var written = ExampleRun.Local("activate btn_Mode", "click btn_Mode", "select PuzzleList 1", "click ClickLoad", "show", "cell 10 10",
+                "click tog_TurnCount3", "type input_Difficulty 4", "type input_Description 三子", "click ClickWrite");
+            Assert.Equal("XXO", "" + ExampleRun.Stone(written.Screens[0], 7, 7) + ExampleRun.Stone(written.Screens[0], 8, 7) + ExampleRun.Stone(written.Screens[0], 3, 3));
+            Assert.Equal(3, ExampleRun.Stones(written.Screens[0]).Count(c => c != '.'));
+            Assert.Contains("  isPlayerBlack: 0\n  leftTurnCount: 3\n  difficulty: 4\n  description: 三子", File.ReadAllText(file));
+
+            var loaded = ExampleRun.Local("activate btn_Mode", "click btn_Mode", "select PuzzleList 1", "click ClickLoad", "show");
+            Assert.Equal('X', ExampleRun.Stone(loaded.Screens[0], 10, 10));
+            Assert.Equal(4, ExampleRun.Stones(loaded.Screens[0]).Count(c => c != '.'));
+        }
+        finally
+        {
+            File.Delete(file);
+        }
     }
 
     [Fact]

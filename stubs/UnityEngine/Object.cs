@@ -300,7 +300,10 @@ namespace UnityEngine
         public static void print(object message) => Debug.Log(message);
     }
 
-    public class ScriptableObject : Object { }
+    public class ScriptableObject : Object
+    {
+        public static T CreateInstance<T>() where T : ScriptableObject => (T)Activator.CreateInstance(typeof(T), true);
+    }
 
     public sealed class Coroutine
     {

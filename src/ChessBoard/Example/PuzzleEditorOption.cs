@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using UnityEditor;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -99,7 +100,28 @@ namespace ElbeMex.ChessBoard.Example
 
         public void AddPuzzle()
         {
+            Puzzle puzzle = ScriptableObject.CreateInstance<Puzzle>();
+            FillPuzzle(puzzle);
+            AssetDatabase.CreateAsset(puzzle, savePath + string.Format("{0}.asset", dropdown.options.Count));
+            UpdateDropdown();
+        }
 
+        /// <summary>
+        /// The board and the puzzle's settings as the controls show them.
+        /// </summary>
+        private void FillPuzzle(Puzzle puzzle)
+        {
+            puzzle.pattern = GomokuGameController.Instance.SavePattern();
+            puzzle.isPlayerBlack = tog_IsPlayerBlack.isOn;
+            for (int i = 0; i < togs_TurnCount.Length; i++)
+            {
+                if (togs_TurnCount[i].isOn)
+                {
+                    puzzle.leftTurnCount = i + 1;
+                }
+            }
+            puzzle.difficulty = int.Parse(input_Difficulty.text);
+            puzzle.description = input_Description.text;
         }
 
         /// <summary>
@@ -116,6 +138,9 @@ namespace ElbeMex.ChessBoard.Example
 
         public void ClickWrite()
         {
+            FillPuzzle(CurrentPuzzle);
+            EditorUtility.SetDirty(CurrentPuzzle);
+            AssetDatabase.SaveAssets();
         }
 
         /// <summary>
