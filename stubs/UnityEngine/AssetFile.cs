@@ -80,7 +80,6 @@ namespace UnityEngine
         static void Write(IEmitter emitter, object value, Type type)
         {
             if (type == typeof(bool)) emitter.Emit(new Scalar((bool)value ? "1" : "0"));
-            else if (type.IsEnum) emitter.Emit(new Scalar(Convert.ToInt32(value).ToString(CultureInfo.InvariantCulture)));
             else if (type == typeof(string) || type.IsPrimitive) emitter.Emit(new Scalar(Convert.ToString(value, CultureInfo.InvariantCulture) ?? ""));
             else if (typeof(IList).IsAssignableFrom(type))
             {
@@ -93,7 +92,7 @@ namespace UnityEngine
             else
             {
                 emitter.Emit(new MappingStart(AnchorName.Empty, TagName.Empty, true, type.IsValueType ? MappingStyle.Flow : MappingStyle.Block));
-                foreach (var field in value == null ? Enumerable.Empty<FieldInfo>() : Serialized(type))
+                foreach (var field in Serialized(type))
                 {
                     emitter.Emit(new Scalar(field.Name));
                     Write(emitter, field.GetValue(value), field.FieldType);
@@ -109,7 +108,6 @@ namespace UnityEngine
                 string text = scalar.Value ?? "";
                 if (type == typeof(string)) return text;
                 if (type == typeof(bool)) return text == "1" || text.Equals("true", StringComparison.OrdinalIgnoreCase);
-                if (type.IsEnum) return Enum.ToObject(type, int.Parse(text, CultureInfo.InvariantCulture));
                 return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
             }
             if (node is YamlSequenceNode sequence)
