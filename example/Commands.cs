@@ -131,12 +131,15 @@ class Commands
         ExecuteEvents.ExecuteHierarchy(cell, Pointer, ExecuteEvents.pointerUpHandler);
     }
 
+    /// <summary>As Unity's input module: one event for the press, its click sent after the up
+    /// only while the press is still eligible for a click.</summary>
     void Click(GameObject go)
     {
         PointTo(go);
         Input.PressMouseButton(0);
-        ExecuteEvents.ExecuteHierarchy(go, Pointer, ExecuteEvents.pointerDownHandler);
-        ExecuteEvents.ExecuteHierarchy(go, Pointer, ExecuteEvents.pointerUpHandler);
-        ExecuteEvents.ExecuteHierarchy(go, Pointer, ExecuteEvents.pointerClickHandler);
+        var press = new PointerEventData { eligibleForClick = true };
+        ExecuteEvents.ExecuteHierarchy(go, press, ExecuteEvents.pointerDownHandler);
+        ExecuteEvents.ExecuteHierarchy(go, press, ExecuteEvents.pointerUpHandler);
+        if (press.eligibleForClick) ExecuteEvents.ExecuteHierarchy(go, press, ExecuteEvents.pointerClickHandler);
     }
 }

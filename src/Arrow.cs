@@ -38,10 +38,9 @@ namespace ElbeMex
             End = end;
 
             transform.position = start;
-            // Rotate adds to the current rotation, so calling SetArrow again on the same arrow
-            // stacks angles. Vector3.Angle is unsigned (0 to 180), so targets below start point
-            // the same way as mirrored ones above.
-            transform.Rotate(transform.forward, Vector3.Angle(Vector3.right, end - start));
+            // The rotation is set, not added, so a second SetArrow replaces the first; the signed
+            // angle turns the arrow down to targets below start.
+            transform.rotation = Quaternion.AngleAxis(Vector3.SignedAngle(Vector3.right, end - start, Vector3.forward), Vector3.forward);
 
             float distance = Vector3.Distance(start, end);
             // The line sprite is stretched along local x to the start-to-end distance, e.g. 4

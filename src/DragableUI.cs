@@ -16,7 +16,8 @@ namespace ElbeMex
 
         /// <summary>
         /// A drag starts on click. The object then follows the pointer every frame until a later
-        /// pointer up, which fires MouseUp once.
+        /// pointer up, which fires MouseUp once; that release is no click, so it does not start
+        /// the drag again.
         /// </summary>
         public void OnPointerClick(PointerEventData eventData)
         {
@@ -39,6 +40,7 @@ namespace ElbeMex
             if (isDragging)
             {
                 isDragging = false;
+                eventData.eligibleForClick = false;
                 MouseUp?.Invoke();
             }
         }

@@ -105,6 +105,7 @@ public class BoardFrameworkTests
         Assert.True(position.IsNegaOne());
 
         Assert.Equal((3, 4, 7), (V(1, 5).XDistance(V(4, 1)), V(1, 5).YDistance(V(4, 1)), V(1, 5).RectDistance(V(4, 1))));
+        Assert.Equal(4, V(4, 1).YDistance(V(1, 5)));
         Assert.Equal(new[] { V(1, 1), V(2, 1), V(2, 2) }, V(0, 1).GetPath(V(2, 3)));
         Assert.Empty(V(0, 0).GetPath(V(0, 1)));
         Assert.Null(V(0, 0).GetPath(V(0, 0)));

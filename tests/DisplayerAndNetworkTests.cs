@@ -38,6 +38,17 @@ public class DisplayerTests
         board.Remove(new Vector2Int(2, 0));
         Assert.Null(cells.GridGos[2, 0]);
         Assert.True(piece == null);
+
+        // A move or an add onto a piece takes that piece's object away too.
+        board.Add(new Unit(), new Vector2Int(0, 1));
+        board.Add(new Unit(), new Vector2Int(1, 1));
+        var covered = cells.GridGos[1, 1];
+        board.Move(new Vector2Int(0, 1), new Vector2Int(1, 1));
+        Assert.True(covered == null);
+        var moved = cells.GridGos[1, 1];
+        board.Add(new Unit(), new Vector2Int(1, 1));
+        Assert.True(moved == null);
+        Assert.NotNull(cells.GridGos[1, 1]);
     }
 }
 

@@ -69,8 +69,11 @@ namespace ElbeMex.ChessBoard
         /// </summary>
         public void MoveGrid(Vector2Int from, Vector2Int to)
         {
-            // The object is carried over before the source cell is cleared. Reversing these two
-            // lines would lose the reference.
+            // An object already on the target is removed first, as the board overwrites that
+            // piece. The object is carried over before the source cell is cleared. Reversing these
+            // two lines would lose the reference.
+            if (GridGos[to] != null)
+                RemoveGameObject(GridGos[to]);
             GridGos[to] = GridGos[from];
             GridGos[from] = null;
             MoveGameObject(GridGos[to], Vector2Skeleton.GetVector2(to));
@@ -81,6 +84,9 @@ namespace ElbeMex.ChessBoard
         /// </summary>
         public void AddGrid<T>(T data, Vector2Int position)
         {
+            // Add may overwrite a piece; its object goes with it.
+            if (GridGos[position] != null)
+                RemoveGameObject(GridGos[position]);
             GameObject go = AddGameObject();
             go.transform.localPosition = Vector2Skeleton.GetVector2(position);
             GridGos[position] = go;

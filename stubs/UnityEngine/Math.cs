@@ -57,6 +57,13 @@ namespace UnityEngine
             return (float)(Math.Acos(cos) * 180 / Math.PI);
         }
 
+        /// <summary>The angle from from to to, negative where it turns clockwise about axis.</summary>
+        public static float SignedAngle(Vector3 from, Vector3 to, Vector3 axis)
+        {
+            var cross = new Vector3(from.y * to.z - from.z * to.y, from.z * to.x - from.x * to.z, from.x * to.y - from.y * to.x);
+            return Dot(axis, cross) < 0 ? -Angle(from, to) : Angle(from, to);
+        }
+
         public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t) => a + (b - a) * t;
 
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
@@ -105,7 +112,7 @@ namespace UnityEngine
 
         public static Quaternion identity => new Quaternion(0, 0, 0, 1);
 
-        internal static Quaternion AngleAxis(float angle, Vector3 axis)
+        public static Quaternion AngleAxis(float angle, Vector3 axis)
         {
             Vector3 n = axis.normalized;
             double half = angle * Math.PI / 360;

@@ -250,11 +250,6 @@ namespace UnityEngine
             }
         }
 
-        public Vector3 forward => rotation * Vector3.forward;
-
-        /// <summary>Turns about the axis taken in local space.</summary>
-        public void Rotate(Vector3 axis, float angle) => localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
-
         internal IEnumerable<Transform> SelfAndDescendants()
         {
             yield return this;

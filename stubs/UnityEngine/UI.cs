@@ -65,7 +65,11 @@ namespace UnityEngine.EventSystems
 
     public class BaseEventData { }
 
-    public class PointerEventData : BaseEventData { }
+    /// <summary>One press of the pointer; the host sends its click only while eligibleForClick.</summary>
+    public class PointerEventData : BaseEventData
+    {
+        public bool eligibleForClick { get; set; }
+    }
 
     public static class ExecuteEvents
     {
