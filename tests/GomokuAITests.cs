@@ -53,4 +53,19 @@ public class GomokuAITests
         Assert.Contains("AI执行：", run.Output);
         Assert.NotEqual(ExampleRun.Stones(s[1]), ExampleRun.Stones(s[2]));
     }
+
+    [Fact]
+    public void StoppedWhileItsCheckmateSearchesRunTheAIWaitsForItsMainSearchsFirstMove()
+    {
+        // Here the Master AI's checkmate searches take about 20 s before the main search starts.
+        var run = new ExampleRun("gomoku", "click ToAIMode", "wait 2", "type input_Record AKBlqTd0gGFR/zJkmmCQXTSD", "click InputPuzzleString",
+            "click HigherAILevel", "click HigherAILevel", "click HigherAILevel", "cell 4 3", "wait 13", "click btn_StopThinking", "wait 1", "show",
+            "wait 25", "show", "quit");
+        var s = run.Screens;
+
+        Assert.Contains("TurnTip/Text \"AI正在思考…\"", s[0]);
+        Assert.Contains("TurnTip/Text \"玩家回合\"", s[1]);
+        Assert.Contains("敌方必胜手", run.Output);
+        Assert.True(run.Output.IndexOf("敌方必胜手") < run.Output.IndexOf("AI执行："));
+    }
 }

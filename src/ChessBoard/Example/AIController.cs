@@ -30,8 +30,8 @@ namespace ElbeMex.ChessBoard.Example
         public SeriesCheckmateSearchEngine seriesCheckmateSearchEngine;
         public AILevel CurrentLevel { get; set; }
         /// <summary>
-        /// The constructor arguments are searchDepth, enemyCheckmateSearchDepth and
-        /// seriesCheckmateSearchDepth, as used in SearchCheckmate.
+        /// The constructor arguments are seriesCheckmateSearchDepth, enemyCheckmateSearchDepth and
+        /// searchDepth, as used in SearchCheckmate.
         /// </summary>
         public Dictionary<AILevel, AISetting> AISettingsDict = new Dictionary<AILevel, AISetting>()
         {
@@ -74,6 +74,8 @@ namespace ElbeMex.ChessBoard.Example
             // The shared board is copied so the search thread never touches live game state.
             gomokuSearchEngine.Target.LoadVirtualChessboard(GomokuGameController.Chessboard);
             searchCompleted = false;
+            // No move is known for this turn until the main search gives one.
+            gomokuSearchEngine.bestStrategy.SetNull();
             gomokuSearchEngine.evaluationCount = 0;
             // The remaining counts are copied from the game controller before each search.
             gomokuSearchEngine.unlimitedChangeCount[0] = MonoSingleton<GomokuGameController>.Instance.leftUnlimitedCount[0];
@@ -128,6 +130,7 @@ namespace ElbeMex.ChessBoard.Example
                 // If the opponent has a forced win, the moves at the deepest search layer are
                 // restricted to the listed defences, with the opponent's key point tried first.
                 gomokuSearchEngine.limitedPos = new Vector2Int[6][];
+                gomokuSearchEngine.priorPos = new Vector2Int[6][];
                 seriesCheckmateSearchEngine.Target.LoadVirtualChessboard(GomokuGameController.Chessboard);
                 seriesCheckmateSearchEngine.SearchDepth = CurrentSetting.enemyCheckmateSearchDepth;
                 var availables = seriesCheckmateSearchEngine.SearchAvailableStrategies(isBlackPlayer);
@@ -154,16 +157,17 @@ namespace ElbeMex.ChessBoard.Example
 
         private IEnumerator Thinking()
         {
-            // Polls every 0.1 s for up to 1200 ticks, which is about 120 s. The stop button
+            // Polls every 0.1 s for up to 1200 ticks, which is about 120 s, and on until the
+            // main search has a move while the checkmate searches still run. The stop button
             // appears after about 10 s.
-            for (int i = 0; i < 1200; i++)
+            for (int i = 0; i < 1200 || !HasSearchMove; i++)
             {
                 if (i > 100)
                     btn_StopThinking.gameObject.SetActive(true);
                 yield return new WaitForSeconds(0.1f);
                 // Waits at least 3 ticks, about 0.3 s, so even instant answers are not played
                 // immediately.
-                if (i >= 3 && searchCompleted)
+                if (i >= 3 && searchCompleted && HasSearchMove)
                 {
                     if (i <= 0) break;
 
@@ -196,6 +200,12 @@ namespace ElbeMex.ChessBoard.Example
             }
         }
 
+        /// <summary>
+        /// A move for this turn is known once the search thread has ended or the main search has
+        /// given its first candidate.
+        /// </summary>
+        private bool HasSearchMove => !thinking.IsAlive || !gomokuSearchEngine.bestStrategy.IsNull;
+
         public void StopThinking()
         {
             btn_StopThinking.gameObject.SetActive(false);
@@ -206,7 +216,7 @@ namespace ElbeMex.ChessBoard.Example
         public void ForceStop()
         {
             // Only raises the done flag. Thinking notices it on the next tick and plays the
-            // current best move.
+            // current best move, once the main search has one.
             searchCompleted = true;
         }
 

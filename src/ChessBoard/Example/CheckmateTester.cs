@@ -36,14 +36,14 @@ namespace ElbeMex.ChessBoard.Example
         // Update is called once per frame
         void Update()
         {
-            if (Input.GetKeyDown(KeyCode.S))
+            // While a search runs, S and D start no other and T and C leave its board alone.
+            bool searching = thread != null && thread.IsAlive;
+            if (Input.GetKeyDown(KeyCode.S) && !searching)
             {
-                // Each press starts a new thread and overwrites the field, so P aborts only the
-                // newest.
                 thread = new Thread(Search);
                 thread.Start();
             }
-            if (Input.GetKeyDown(KeyCode.D))
+            if (Input.GetKeyDown(KeyCode.D) && !searching)
             {
                 thread = new Thread(Search2);
                 thread.Start();
@@ -57,7 +57,7 @@ namespace ElbeMex.ChessBoard.Example
                     thread.Abort();
                 }
             }
-            if (Input.GetKeyDown(KeyCode.T))
+            if (Input.GetKeyDown(KeyCode.T) && !searching)
             {
                 checkmateSearchEngine.Target.LoadVirtualChessboard(GomokuGameController.Chessboard);
                 checkmateSearchEngine.Target.ScanShape();
@@ -84,7 +84,7 @@ namespace ElbeMex.ChessBoard.Example
             if (Input.GetKeyDown(KeyCode.L))
             {
             }
-            if (Input.GetKeyDown(KeyCode.C))
+            if (Input.GetKeyDown(KeyCode.C) && !searching)
             {
                 checkmateSearchEngine.Target.LoadVirtualChessboard(GomokuGameController.Chessboard);
             }

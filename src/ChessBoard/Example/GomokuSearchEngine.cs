@@ -129,8 +129,8 @@ namespace ElbeMex.ChessBoard.Example
             {
                 foreach (var item in Target.CriticalPathPos)
                 {
-                    // Vector2Int.zero is treated as an end marker here, as it is in
-                    // reachablePosition, so cell (0,0) is never searched as a defence.
+                    // Vector2Int.zero is treated as an end marker here, so cell (0,0) is never
+                    // searched as a defence.
                     if (item == Vector2Int.zero)
                     {
                         Debug.LogWarning("!");
@@ -168,12 +168,12 @@ namespace ElbeMex.ChessBoard.Example
             {
                 foreach (var item in posList)
                 {
-                    Vector2Int position = item.position;
+                    Vector2Int position;
                     // Walks outward from each own critical point in four directions, adding empty
                     // cells until the board edge or a stone.
                     for (int i = 0; i < 4; i++)
                     {
-                        position = position.Adjacent(i);
+                        position = item.position.Adjacent(i);
                         while (Target.isWithinRange(position) && Target[position].type == GridType.Empty)
                         {
                             AddToStrategy(Target[position], depth);
@@ -225,7 +225,8 @@ namespace ElbeMex.ChessBoard.Example
 
                 if (g.strategyType != StrategyType.OutOfRange)
                 {
-                    if (g.strategyType == StrategyType.CanAdd)
+                    // Only a cell the normal rule refuses spends an unlimited placement.
+                    if (g.strategyType != StrategyType.CanAdd)
                     {
                         strategyList[depth, count] = new Step { isMove = false, to = g.Position, isUnlimitedStep = true };
                     }
@@ -246,11 +247,11 @@ namespace ElbeMex.ChessBoard.Example
             }
             else if (g.strategyType == StrategyType.CanMove)
             {
-                // One step per reachable source cell, up to four; a zero entry ends the list
+                // One step per reachable source cell, up to four; a (-1,-1) entry ends the list
                 // early.
                 for (int i = 0; i < 4; i++)
                 {
-                    if (g.reachablePosition[i] == Vector2Int.zero)
+                    if (g.reachablePosition[i].IsNegaOne())
                     {
                         break;
                     }
@@ -295,13 +296,13 @@ namespace ElbeMex.ChessBoard.Example
             if (!scoreDict.TryGetValue(zobristID, out int score))
             {
                 Target.ScanShape();
-                Target.CreateCriticalPath(!side);
+                Target.CreateCriticalPath(side);
 
 
                 if (Target.CriticalPathPos.Count > 0)
                 {
-                    // A critical path for the opponent of side is scored as a fixed value; with
-                    // SearchDepth 4 that is 5000.
+                    // A critical path for side, which moves next, is a win one ply below the
+                    // leaf and scored as such; with SearchDepth 4 that is 5000.
                     score = 10000 - (SearchDepth + 1) * 1000;
                 }
                 else
@@ -402,15 +403,17 @@ namespace ElbeMex.ChessBoard.Example
         {
             DoStrategy(step, side);
             // The child search runs one ply shallower, because the root step has already been
-            // played.
-            int count = -AlphaBeta(SearchDepth - 1, -20000, 20000);
+            // played; a root step that wins scores as a win at once.
+            int count = hasWin ? 10000 : -AlphaBeta(SearchDepth - 1, -20000, 20000);
+            hasWin = false;
             UndoStrategy(step, side);
             return count;
         }
         public virtual int GetStrategyScore(Step step, int depth, bool side)
         {
             DoStrategy(step, side);
-            int count = -AlphaBeta(depth - 1, -20000, 20000);
+            int count = hasWin ? 10000 - (SearchDepth - depth) * 1000 : -AlphaBeta(depth - 1, -20000, 20000);
+            hasWin = false;
             UndoStrategy(step, side);
             return count;
         }
@@ -487,9 +490,13 @@ namespace ElbeMex.ChessBoard.Example
             }
 
             int count = CreateStrategy(Target, IsBlackSide(depth), depth);
+            // A node with no candidates returns alpha unchanged, as in AlphaBeta.
+            if (count == 0)
+            {
+                return alpha;
+            }
 
-            // The first candidate is searched with a full window; when count is 0 this reads
-            // whatever was left in the row.
+            // The first candidate is searched with a full window.
             DoStrategy(strategyList[depth, 0], IsBlackSide(depth));
 
             if (depth == SearchDepth)
@@ -497,9 +504,10 @@ namespace ElbeMex.ChessBoard.Example
                 bestStrategy = strategyList[depth, 0];
 
                 // At the root with a single candidate there is nothing to compare, so the search
-                // stops.
+                // stops, leaving Target as it found it.
                 if (count == 1)
                 {
+                    UndoStrategy(strategyList[depth, 0], IsBlackSide(depth));
                     return 0;
                 }
             }

@@ -350,7 +350,7 @@ namespace ElbeMex.ChessBoard.Example
                 g.strategyType = StrategyType.OutOfRange;
                 for (int i = 0; i < 4; i++)
                 {
-                    g.reachablePosition[i] = Vector2Int.zero;
+                    g.reachablePosition[i].SetNegaOne();
                 }
             });
 
@@ -755,18 +755,24 @@ namespace ElbeMex.ChessBoard.Example
                 {
                     continousCount++;
                     // A stone right after an empty square turns that empty square into a gap
-                    // inside the run. A second gap settles the run without the newest stone.
+                    // inside the run. A second gap settles the run, with its first gap, without
+                    // the newest stone, which starts a new run after that second gap.
                     if (this[lastPos].type == GridType.Empty)
                     {
                         emptyCount--;
-                        disconnetPos = emptyPos[emptyCount];
+                        if (disconnetCount == 0)
+                            disconnetPos = emptyPos[emptyCount];
                         disconnetCount++;
                         emptyPos[emptyCount] = Vector2Int.zero;
                         if (disconnetCount >= 2)
                         {
                             continousCount--;
                             JudgeContinousType();
-                            continousType = GridType.Empty;
+                            continousType = this[x, y].type;
+                            continousCount = 1;
+                            emptyCount = 1;
+                            emptyPos[0] = lastPos;
+                            disconnetCount = 0;
                         }
                     }
 
@@ -818,8 +824,6 @@ namespace ElbeMex.ChessBoard.Example
             {
                 if (disconnetCount > 0)
                 {
-                    // currentPos is moved here to the gap square.
-                    currentPos = disconnetPos;
                     score = 300;
                     Shapes[index][ContinousType.DiscreteFour]++;
                     AddCriticalPos(0, disconnetPos);

@@ -58,14 +58,14 @@ namespace ElbeMex.ChessBoard.Example
         }
 
         /// <summary>
-        /// Stores the piece in the first zero slot. Once all four are used, further pieces are
-        /// dropped.
+        /// Stores the piece in the first empty (-1,-1) slot. Once all four are used, further
+        /// pieces are dropped.
         /// </summary>
         public void AddReachablePos(Vector2Int canMovePos)
         {
             for (int i = 0; i < 4; i++)
             {
-                if (reachablePosition[i] == Vector2Int.zero)
+                if (reachablePosition[i].IsNegaOne())
                 {
                     reachablePosition[i] = canMovePos;
                     return;
