@@ -71,13 +71,15 @@ public class GomokuGameTests
     {
         var run = ExampleRun.Local("cell 2 5", "cell 10 12", "cell 4 5", "cell 12 12", "cell 3 8", "cell 10 10",
             "cell 3 8", "cell 3 5", "cell 12 10", "cell 5 8", "cell 14 14", "cell 5 8", "cell 5 5",
-            "wait 0.35", "show", "wait 1.5", "show", "cell 0 0", "cell 13 2", "show");
+            "wait 0.35", "show", "wait 1.5", "show", "cell 0 0", "cell 13 2", "show", "click ClickRestart", "wait 0.5", "hover 7 7", "show");
         var s = run.Screens;
 
         Assert.Contains("TurnTip/Text \"黑棋获胜\"", s[1]);
         Assert.Contains("win (2, 5) (3, 5) (4, 5) (5, 5);", s[1]);
         Assert.Contains("win", s[0]);
         Assert.Equal(ExampleRun.Stones(s[1]), ExampleRun.Stones(s[2]));
+        // The presses after the game ended leave no held-down hints for the next game's hovers.
+        Assert.Contains("tips: hover black (7, 7);", s[3]);
     }
 
     [Fact]

@@ -16,7 +16,7 @@ public class GomokuToolsTests
             "cell 3 3", "click ChangeEditOption0", "hover 8 7", "show",
             "cell 8 7", "hover 3 3", "rightclick", "key B", "key Space", "wait 0", "show",
             "click ClickMove0", "click ClickHorizontalFlip", "click ClickVerticalFlip", "click ClickReverse", "show",
-            "click ClickLoad", "show", "click ClickReturn", "show",
+            "click ClickLoad", "show", "click ClickReturn", "show", "cell 7 14", "click ClickMove0", "show",
             "click btn_Mode", "cell 0 0", "show");
         var s = run.Screens;
 
@@ -46,11 +46,14 @@ public class GomokuToolsTests
         Assert.Equal("XXXO", Board(s[6], (6, 6), (8, 6), (9, 10), (7, 9)));
         Assert.Contains("已加载关卡0", run.Output);
         Assert.Equal(ExampleRun.Stones(s[5]), ExampleRun.Stones(s[7]));
+        // A move that would take a stone off the board moves none.
+        Assert.Equal("OO", Board(s[8], (7, 6), (7, 14)));
+        Assert.Equal(2, ExampleRun.Stones(s[8]).Count(c => c != '.'));
 
-        Assert.Contains("btn_Mode \"切换至编辑模式\"", s[8]);
-        Assert.DoesNotContain("ChangeEditOption", s[8]);
-        Assert.Equal('X', ExampleRun.Stone(s[8], 0, 0));
-        Assert.Contains("last (0, 0)", s[8]);
+        Assert.Contains("btn_Mode \"切换至编辑模式\"", s[9]);
+        Assert.DoesNotContain("ChangeEditOption", s[9]);
+        Assert.Equal('X', ExampleRun.Stone(s[9], 0, 0));
+        Assert.Contains("last (0, 0)", s[9]);
     }
 
     [Fact]

@@ -14,12 +14,13 @@ public class RecorderTests
         recorder.AddAdd(V(7, 7));
         recorder.AddAdd(V(8, 8), true);
         recorder.AddMove(V(7, 7), V(7, 10));
+        recorder.AddMove(V(0, 0), V(0, 4));
         recorder.AddAdd(V(14, 14));
 
         string text = recorder.OutputStepsString();
         var steps = new Recorder().InputStepsString(text);
 
-        Assert.Equal(new[] { "落子至(7, 7)", "落子至(8, 8)", "(7, 7)移动至(7, 10)", "落子至(14, 14)" }, steps.Select(s => s.ToString()));
+        Assert.Equal(new[] { "落子至(7, 7)", "落子至(8, 8)", "(7, 7)移动至(7, 10)", "(0, 0)移动至(0, 4)", "落子至(14, 14)" }, steps.Select(s => s.ToString()));
         Assert.Equal(V(14, 14), recorder.LastStep.to);
         Assert.True(recorder.Undo().to == V(14, 14) && recorder.HasLastStep);
     }

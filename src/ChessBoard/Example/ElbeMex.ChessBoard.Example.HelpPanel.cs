@@ -20,10 +20,13 @@ namespace ElbeMex.ChessBoard.Example
 
         public void UpdatePageIndex(int index)
         {
-            // On page 0 only Last is disabled; the Next and Exit buttons stay as they were.
+            // On page 0 Last is disabled and Next shown, also when it comes straight from the last
+            // page.
             if(index <= 0)
             {
                 btn_Last.interactable = false;
+                btn_Next.gameObject.SetActive(true);
+                btn_Exit.gameObject.SetActive(false);
             }
             else if (index >= 3)
             {

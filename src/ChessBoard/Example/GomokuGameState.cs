@@ -73,6 +73,8 @@ namespace ElbeMex.ChessBoard.Example
 
         public override void GameHasWin(bool isBlack)
         {
+            // The puzzle is decided, so running out of turns afterwards is no loss.
+            gameController.IsGameOver = true;
             if (isBlack == puzzle.isPlayerBlack)
             {
                 Debug.Log("TODO:玩家赢");
@@ -90,10 +92,10 @@ namespace ElbeMex.ChessBoard.Example
             {
                 leftTurnCount--;
                 gameController.leftTurnCountTip.LeftTurnCount = leftTurnCount;
-                // Both conditions must hold; running out of turns while the game goes on logs
-                // nothing.
-                if (leftTurnCount == 0 && gameController.IsGameOver)
+                // Running out of turns while the game goes on is the player's loss, and ends it.
+                if (leftTurnCount == 0 && !gameController.IsGameOver)
                 {
+                    gameController.IsGameOver = true;
                     Debug.Log("TODO:玩家输");
                 }
             }

@@ -103,8 +103,14 @@ namespace ElbeMex.ChessBoard.Example
 
         public void Click(object obj)
         {
-            if (GomokuGameController.Instance.IsGameOver) return;
-            if (actualPiecePos == new Vector2(-1, -1)) return; //如果当前坐标不在棋盘上，什么也不做
+            // Held-down hints are cleared and the press ended on every release, also one that
+            // does nothing after the game or off the board.
+            if (GomokuGameController.Instance.IsGameOver || actualPiecePos == new Vector2(-1, -1)) //如果当前坐标不在棋盘上，什么也不做
+            {
+                HidePiecePositionTips();
+                isClicking = false;
+                return;
+            }
             // Held-down hints are cleared on release, before the click is carried out.
             HidePiecePositionTips();
             if (GomokuGameController.Chessboard.GetGridState(actualPiecePos) == GridState.Empty)

@@ -23,9 +23,7 @@ namespace ElbeMex.ChessBoard.Example
                 {
                     while (pieceGos.Count < leftTurnCount)
                     {
-                        // Instantiate copies the pooled object, so the pooled one is not what ends
-                        // up on the stack.
-                        var go = GameObject.Instantiate(GameObjectFactory.Instance.GetItem("Piece"));
+                        var go = GameObjectFactory.Instance.GetItem("Piece");
                         go.transform.Identity(pieceTrans);
                         // Uses isBlack as it is at creation, so set isBlack before LeftTurnCount.
                         go.GetComponent<MovingGomokuPiece>().Init(new GoPiece(isBlack));

@@ -58,7 +58,7 @@ namespace ElbeMex.ChessBoard.Example
             {
                 txt_Turn.text = "游戏结束";
             }
-            if (MonoSingleton<GomokuGameController>.Instance.CurrentPlayer is GomokuMover)
+            else if (MonoSingleton<GomokuGameController>.Instance.CurrentPlayer is GomokuMover)
             {
                 txt_Turn.text = "玩家回合";
             }

@@ -25,17 +25,17 @@ namespace ElbeMex.ChessBoard.Example
         public string description;
 
         /// <summary>
-        /// Returns null when no file exists for the index; callers must check before using the
-        /// result.
+        /// Returns null when Resources holds no puzzle for the index; callers must check before
+        /// using the result.
         /// </summary>
         public static Puzzle Load(int index)
         {
             string path = savePath + string.Format("{0}.asset", index);
-            // The file check uses savePath while the load uses the "Puzzle/" Resources folder, so
-            // both must point at the same assets.
-            if (File.Exists(path))
+            // Resources, not the project's asset folder, is what a built player has.
+            Puzzle puzzle = Resources.Load<Puzzle>("Puzzle/" + index);
+            if (puzzle != null)
             {
-                return Resources.Load<Puzzle>("Puzzle/" + index);
+                return puzzle;
             }
             else
             {

@@ -126,12 +126,14 @@ namespace ElbeMex.ChessBoard.Example
 
         /// <summary>
         /// Saves the board first so ClickReturn can restore it; a failed load leaves CurrentPuzzle
-        /// null and the next line throws.
+        /// null and the board as it was.
         /// </summary>
         public void ClickLoad()
         {
             LastPattern = GomokuGameController.Instance.SavePattern();
             CurrentPuzzle = Puzzle.Load(CurrentIndex);
+            if (CurrentPuzzle == null)
+                return;
             GomokuGameController.Instance.LoadPattern(CurrentPuzzle.pattern);
             Debug.Log("已加载关卡" + CurrentIndex);
         }
@@ -152,26 +154,29 @@ namespace ElbeMex.ChessBoard.Example
         }
         /// <summary>
         /// Shifts every piece one grid in the given direction by saving the board, editing the
-        /// lists and reloading it.
+        /// lists and reloading it. If any piece would leave the board, nothing moves.
         /// </summary>
         public void ClickMove(int direction)
         {
             Pattern pattern = GomokuGameController.Instance.SavePattern();
             for (int i = 0; i < pattern.blackPosition.Count; i++)
             {
-                // A black piece that would leave the board stays where it is and the rest still
-                // move.
                 if (GomokuGameController.Chessboard.isWithinRange(pattern.blackPosition[i].
                     Adjacent(direction)) == false)
                 {
                     Debug.LogError("不安全操作:使用移动时，有棋子超出边界");
-                    continue;
+                    return;
                 }
                 pattern.blackPosition[i] = pattern.blackPosition[i].Adjacent(direction);
             }
             for (int i = 0; i < pattern.whitePosition.Count; i++)
             {
-                // White pieces are shifted without a range check.
+                if (GomokuGameController.Chessboard.isWithinRange(pattern.whitePosition[i].
+                    Adjacent(direction)) == false)
+                {
+                    Debug.LogError("不安全操作:使用移动时，有棋子超出边界");
+                    return;
+                }
                 pattern.whitePosition[i] = pattern.whitePosition[i].Adjacent(direction);
             }
             GomokuGameController.Instance.LoadPattern(pattern);

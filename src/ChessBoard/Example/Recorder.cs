@@ -82,8 +82,8 @@ namespace ElbeMex.ChessBoard.Example
                     list.Add(V2IntToByte(steps[i].to));
                 }
             }
-            // A 0 ends the list; a move that starts at cell 0, (0,0), also reads as the end and
-            // cuts the list short.
+            // A 0 ends the list; the reader takes whole pairs before it, so a move that starts at
+            // cell 0, (0,0), is read as a move.
             list.Add(0);
             return list.ToArray();
         }
@@ -92,12 +92,11 @@ namespace ElbeMex.ChessBoard.Example
         {
             var list = new List<Step>();
             int i = 0;
-            // Stops at the first 0 byte or at the end of the data.
-            while (i < bytes.Length && bytes[i] > 0)
+            // Reads whole pairs; the single 0 that ends the data is left over.
+            while (i + 1 < bytes.Length)
             {
                 if (bytes[i] == 255)
                 {
-                    // An odd-length list ending in 255 reads past the end and throws.
                     list.Add(new Step { isMove = false, to = ByteToV2Int(bytes[i + 1]) });
                     i+=2;
                     continue;

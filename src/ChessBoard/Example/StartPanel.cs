@@ -11,12 +11,13 @@ namespace ElbeMex.ChessBoard.Example
 
         public override void ShowPanel(UIData data)
         {
-            // The masks start active so the panel is covered until ShowEffect reveals it.
+            // The masks start active so the panel is covered until ShowEffect reveals it; the
+            // title mask covers the titles while they slide in.
             foreach (var item in Masks)
             {
                 item.gameObject.SetActive(true);
             }
-            titleMask.SetActive(false);
+            titleMask.SetActive(true);
 
             // Titles slide in from 800 units away, each 0.2s after the one before. The last one
             // lands at 0.9s.
