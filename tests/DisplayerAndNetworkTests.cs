@@ -98,6 +98,13 @@ public class NetworkLibraryTests
 
         client.SendMessage("hello");
         Until(() => Logged("server got hello from 0"));
+        // Messages sent at once, and one longer than a receive buffer, arrive each whole.
+        string longMessage = new string('字', 400);
+        client.SendMessage("one");
+        client.SendMessage("two");
+        client.SendMessage(longMessage);
+        Until(() => Logged("server got " + longMessage + " from 0"));
+        Assert.True(Logged("server got one from 0") && Logged("server got two from 0"));
         server.BroadcastMessage("all");
         Until(() => Logged("client got all"));
 

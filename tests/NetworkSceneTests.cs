@@ -9,7 +9,7 @@ public class NetworkSceneTests
     {
         var run = new ExampleRun("network", "click Connect", "wait 1", "show",
             "click Click", "wait 1", "click Connect", "show", "wait 1", "show",
-            "type inputField 你好", "wait 1", "show", "key C", "wait 0.3", "click Disconnect", "wait 1", "show",
+            "type inputField 你好", "wait 1", "show", "key C", "wait 0.3", "click Disconnect", "wait 1", "show", "key C", "wait 0.3",
             "click Connect", "wait 1", "click Click", "wait 1", "show", "click Disconnect", "wait 0.5",
             "click Click", "wait 1", "click Connect", "wait 1", "type inputField again", "wait 1", "show", "quit");
         var s = run.Screens;

@@ -81,8 +81,9 @@ namespace ElbeMex.Network
             {
                 foreach (var item in baseClients)
                 {
-                    // Throws if this client has not finished connecting.
-                    item.SendMessage("Hello");
+                    // A client that has not finished connecting sends nothing.
+                    if (item.clientSocket.Connected)
+                        item.SendMessage("Hello");
 
                 }
             }
@@ -91,12 +92,13 @@ namespace ElbeMex.Network
 
         void OnDestroy()
         {
-            // Every client is disconnected after the server; Disconnect throws for any client that
-            // never connected.
+            // Every client is disconnected after the server; one that never connected has nothing
+            // to disconnect.
             server.End();//关闭监听
             foreach (var item in baseClients)
             {
-                item.Disconnect();
+                if (item.clientSocket.Connected)
+                    item.Disconnect();
             }
         }
     }

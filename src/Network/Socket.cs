@@ -119,15 +119,14 @@ namespace ElbeMex.Network
         /// <param name="id">监听的客户端ID</param>
         public void ListenForMessage(int id)
         {
-            // TCP has no message boundaries: one Receive may hold part of a sent message or
-            // several joined together, and each call is decoded as one message.
+            // Each message is read whole, as SendBytes framed it; an empty one is skipped.
             Socket client = clientList[id].client;
             while (client.Connected)
             {
                 try
                 {
                     //接收客户端消息
-                    int recieveLenth = client.Receive(clientList[id].dataBuffer);
+                    int recieveLenth = ReceiveMessage(client, ref clientList[id].dataBuffer);
 
                     //接收消息并转发给每个登录的玩家
                     if (recieveLenth > 0)
@@ -137,7 +136,7 @@ namespace ElbeMex.Network
                         // catch then counts that as a disconnect.
                         OnMessageRecieved.Invoke(id, msg);
                     }
-                    else
+                    else if (recieveLenth < 0)
                     {
                         break;
                     }
@@ -188,11 +187,16 @@ namespace ElbeMex.Network
         /// <param name="bytes"></param>
         public void SendBytes(int id, byte[] bytes)
         {
-            if (clientList[id] == null)
+            // The slot is read and sent to under the list's lock, so a client that leaves
+            // meanwhile cannot empty it between the check and the send.
+            lock (clientList)
             {
-                return;
+                if (clientList[id] == null)
+                {
+                    return;
+                }
+                clientList[id].client.Send(Frame(bytes));
             }
-            clientList[id].client.Send(bytes);
         }
         #endregion
 
@@ -204,26 +208,29 @@ namespace ElbeMex.Network
         /// <returns></returns>
         private Listener AddClient(Socket socket)
         {
-            //先查找有没有空的下标
-            for (int i = 0; i < clientList.Count; i++)
+            lock (clientList)
             {
-                //有空余下标则添加并返回
-                if (clientList[i] == null)
+                //先查找有没有空的下标
+                for (int i = 0; i < clientList.Count; i++)
                 {
-                    clientList[i] = new Listener(socket, i, bufferSize);
-                    return clientList[i];
+                    //有空余下标则添加并返回
+                    if (clientList[i] == null)
+                    {
+                        clientList[i] = new Listener(socket, i, bufferSize);
+                        return clientList[i];
+                    }
                 }
-            }
 
-            //没有找到空余下标则增加新的服务端客户端管理对象
-            Listener newListener = new Listener(socket, clientList.Count, bufferSize);
-            clientList.Add(newListener);
-            return newListener;
+                //没有找到空余下标则增加新的服务端客户端管理对象
+                Listener newListener = new Listener(socket, clientList.Count, bufferSize);
+                clientList.Add(newListener);
+                return newListener;
+            }
         }
 
         /// <summary>
-        /// The slot is freed after shutdown, so its index can go to the next client. Calling this
-        /// on an already empty slot throws.
+        /// The slot is freed after its socket is shut down and closed, so its index can go to the
+        /// next client. Calling this on an already empty slot throws.
         /// </summary>
         public void DisconnectClient(int id)
         {
@@ -232,8 +239,12 @@ namespace ElbeMex.Network
                 OnClientDisconnect.Invoke(id);
             }
 
-            clientList[id].client.Shutdown(SocketShutdown.Both);
-            clientList[id] = null;
+            lock (clientList)
+            {
+                clientList[id].client.Shutdown(SocketShutdown.Both);
+                clientList[id].client.Close();
+                clientList[id] = null;
+            }
         }
         #endregion 
     }
@@ -314,6 +325,7 @@ namespace ElbeMex.Network
             catch (Exception e)
             {
                 Debug.LogError("客户端尝试连接出现异常：" + e.Message);
+                clientSocket.Close();
                 if (onComplete != null)
                 {
                     onComplete.Invoke(false);
@@ -336,14 +348,13 @@ namespace ElbeMex.Network
         /// </summary>
         public void ListenForMessage()
         {
-            // Each Receive is decoded as one whole message, though TCP may split or join what was
-            // sent.
+            // Each message is read whole, as SendBytes framed it; an empty one is skipped.
             while (clientSocket.Connected)
             {
                 try
                 {
                     //接收消息
-                    int recieveLenth = clientSocket.Receive(dataBuffer);
+                    int recieveLenth = ReceiveMessage(clientSocket, ref dataBuffer);
                     //接收消息并转发给每个登录的玩家
                     if (recieveLenth > 0)
                     {
@@ -354,7 +365,7 @@ namespace ElbeMex.Network
                             OnMessageRecieved(message);
                         }
                     }
-                    else
+                    else if (recieveLenth < 0)
                     {
                         break;
                     }
@@ -387,7 +398,7 @@ namespace ElbeMex.Network
 
         public void SendBytes(byte[] bytes)
         {
-            clientSocket.Send(bytes);
+            clientSocket.Send(Frame(bytes));
         }
         #endregion
     }

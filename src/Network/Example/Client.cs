@@ -24,11 +24,14 @@ namespace ElbeMex.Network.Example
         void Update()
         {
             // Network callbacks only set flags; the UI is changed here on the main thread.
-            if (hasNewMessage)
+            lock (this)
             {
-                txt_Message.text += message + "\n";
-                message = "";
-                hasNewMessage = false;
+                if (hasNewMessage)
+                {
+                    txt_Message.text += message + "\n";
+                    message = "";
+                    hasNewMessage = false;
+                }
             }
 
             if (hasConnected == 1)
@@ -109,13 +112,16 @@ namespace ElbeMex.Network.Example
         }
 
         /// <summary>
-        /// Runs on the receive thread. Text is added to message and cleared in Update; the two
-        /// threads share it without a lock.
+        /// Runs on the receive thread. Text is added to message and cleared in Update, each under
+        /// the same lock.
         /// </summary>
         public void Recieve(string msg)
         {
-            message += msg;
-            hasNewMessage = true;
+            lock (this)
+            {
+                message += msg;
+                hasNewMessage = true;
+            }
         }
         #endregion 
     }

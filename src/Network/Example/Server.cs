@@ -42,12 +42,24 @@ namespace ElbeMex.Network.Example
         {
             if (Input.GetKeyDown(KeyCode.C))
             {
-                foreach (var item in server.clientList)
+                // Under the list's lock, so no client joins or leaves meanwhile; freed slots are
+                // null and skipped.
+                lock (server.clientList)
                 {
-                    // Freed slots are null, so item.client throws for them.
-                    Debug.Log(item.client);
+                    foreach (var item in server.clientList)
+                    {
+                        if (item != null)
+                            Debug.Log(item.client);
+                    }
                 }
             }
+        }
+
+        void OnDestroy()
+        {
+            // A running server is stopped with its component, so its port is free again.
+            if (isServerStart)
+                server.End();
         }
     
         public void Click()
