@@ -49,7 +49,7 @@ namespace UnityEngine
         internal static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
 
         /// <summary>The unsigned angle in degrees, 0 to 180.</summary>
-        public static float Angle(Vector3 from, Vector3 to)
+        internal static float Angle(Vector3 from, Vector3 to)
         {
             float denominator = from.magnitude * to.magnitude;
             if (denominator < 1e-15f) return 0;
