@@ -85,14 +85,14 @@ namespace ElbeMex.Network
         public void ListenForClient()
         {
             // Listens on Address:Port with a backlog of 100 pending connections.
-            Socket client = listenSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-            client.Bind(new IPEndPoint(Address, Port));//IP:端口 绑定
-            client.Listen(100);//开始监听
+            listenSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+            listenSocket.Bind(new IPEndPoint(Address, Port));//IP:端口 绑定
+            listenSocket.Listen(100);//开始监听
 
             while (true)
             {
                 // Blocks until a client connects, so this loop ends only when the thread stops.
-                Socket newClient = client.Accept();//阻塞方法
+                Socket newClient = listenSocket.Accept();//阻塞方法
 
                 //如果有客户端连入，则维护的客户端列表会加入该客户端
                 Listener temp = AddClient(newClient);

@@ -181,17 +181,17 @@ namespace ElbeMex.Note
 
 
             //i表示顶点的首个索引 triangles每个面两个三角形 每个三角形由3个点构成，索引从0开始 顶点是逆时针输入 所以需要判断为正面的索引也需要逆时针输入
-            int _i = 0;
+            int triangleIndex = 0;
             // Each 4-vertex face makes two triangles: (i, i+3, i+1) and (i, i+2, i+3), giving 6
             // faces times 6 indices, which is 36.
             for (int i = 0; i < 24; i += 4)
             {
-                triangles[_i++] = i;
-                triangles[_i++] = i + 3;
-                triangles[_i++] = i + 1;
-                triangles[_i++] = i;
-                triangles[_i++] = i + 2;
-                triangles[_i++] = i + 3;
+                triangles[triangleIndex++] = i;
+                triangles[triangleIndex++] = i + 3;
+                triangles[triangleIndex++] = i + 1;
+                triangles[triangleIndex++] = i;
+                triangles[triangleIndex++] = i + 2;
+                triangles[triangleIndex++] = i + 3;
             }
 
             //将顶点数组和三角形数组赋值到相应Mesh的vertices和triangles当中

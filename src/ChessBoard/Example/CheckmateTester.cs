@@ -27,7 +27,7 @@ namespace ElbeMex.ChessBoard.Example
             virtualChessBoard = new VirtualChessBoard(15, 15);
             // These engines are built in Start, so the keys work only after Start.
             gomokuSearchEngine = new GomokuSearchEngine(2);
-            // depth is read here at start; Search and Search2 later set SearchDepth themselves.
+            // depth is read here at start; Search and SearchDefence later set SearchDepth themselves.
             checkmateSearchEngine = new CheckmateSearchEngine(depth);
             seriesCheckmateSearchEngine = new SeriesCheckmateSearchEngine(5);
             defendSearchEngine = new DefendSearchEngine(gomokuSearchEngine, checkmateSearchEngine);
@@ -45,7 +45,7 @@ namespace ElbeMex.ChessBoard.Example
             }
             if (Input.GetKeyDown(KeyCode.D) && !searching)
             {
-                thread = new Thread(Search2);
+                thread = new Thread(SearchDefence);
                 thread.Start();
             }
             if (Input.GetKeyDown(KeyCode.P))
@@ -112,7 +112,7 @@ namespace ElbeMex.ChessBoard.Example
             }
         }
 
-        void Search2()
+        void SearchDefence()
         {
             virtualChessBoard.LoadVirtualChessboard(GomokuGameController.Chessboard);
             checkmateSearchEngine.SearchDepth = 4;

@@ -404,18 +404,18 @@ namespace ElbeMex.ChessBoard.Example
             DoStrategy(step, side);
             // The child search runs one ply shallower, because the root step has already been
             // played; a root step that wins scores as a win at once.
-            int count = hasWin ? 10000 : -AlphaBeta(SearchDepth - 1, -20000, 20000);
+            int score = hasWin ? 10000 : -AlphaBeta(SearchDepth - 1, -20000, 20000);
             hasWin = false;
             UndoStrategy(step, side);
-            return count;
+            return score;
         }
         public virtual int GetStrategyScore(Step step, int depth, bool side)
         {
             DoStrategy(step, side);
-            int count = hasWin ? 10000 - (SearchDepth - depth) * 1000 : -AlphaBeta(depth - 1, -20000, 20000);
+            int score = hasWin ? 10000 - (SearchDepth - depth) * 1000 : -AlphaBeta(depth - 1, -20000, 20000);
             hasWin = false;
             UndoStrategy(step, side);
-            return count;
+            return score;
         }
 
         /// <summary>
