@@ -16,21 +16,21 @@ public class MessagesAndPoolsTests
         var first = new GameObject("a").AddComponent<Listener>();
         var second = new GameObject("b").AddComponent<Listener>();
         var heard = new List<string>();
-        first.Register("L1.Ping", o => heard.Add("first " + o));
-        first.Register("L1.Other", o => heard.Add("other " + o));
-        second.Register("L1.Ping", o => heard.Add("second " + o));
+        first.Register("Ping", o => heard.Add("first " + o));
+        first.Register("Other", o => heard.Add("other " + o));
+        second.Register("Ping", o => heard.Add("second " + o));
 
-        first.SendMsg("L1.Ping", 1);
-        first.UnRegister("L1.Ping");
-        second.SendMsg("L1.Ping", 2);
-        second.SendMsg("L1.Other", 3);
+        first.SendMsg("Ping", 1);
+        first.UnRegister("Ping");
+        second.SendMsg("Ping", 2);
+        second.SendMsg("Other", 3);
         MsgDispatcher.UnRegisterMono(first);
-        string log = UnityRuntime.Logged(() => second.SendMsg("L1.Other", 4));
+        string log = UnityRuntime.Logged(() => second.SendMsg("Other", 4));
 
         Assert.Equal(new[] { "first 1", "second 1", "second 2", "other 3" }, heard);
-        Assert.Equal("Warning: 没有找到消息L1.Other\n", log);
+        Assert.Equal("Warning: 没有找到消息Other\n", log);
         Assert.Contains("事件列表中未找到", UnityRuntime.Logged(() => MsgDispatcher.UnRegisterMono(first)));
-        Assert.Throws<KeyNotFoundException>(() => MsgDispatcher.UnRegisterMono(first, "L1.Ping"));
+        Assert.Throws<KeyNotFoundException>(() => MsgDispatcher.UnRegisterMono(first, "Ping"));
     }
 
     [Fact]
@@ -38,15 +38,15 @@ public class MessagesAndPoolsTests
     {
         int count = 0;
         Action<object> action = _ => count++;
-        MsgDispatcher.Register("L1.Twice", action);
-        MsgDispatcher.Register("L1.Twice", action);
-        MsgDispatcher.Send("L1.Twice", null);
-        MsgDispatcher.UnRegister("L1.Twice", action);
-        MsgDispatcher.UnRegister("L1.Twice", action);
+        MsgDispatcher.Register("Twice", action);
+        MsgDispatcher.Register("Twice", action);
+        MsgDispatcher.Send("Twice", null);
+        MsgDispatcher.UnRegister("Twice", action);
+        MsgDispatcher.UnRegister("Twice", action);
 
         Assert.Equal(2, count);
-        Assert.Contains("没有找到消息L1.Twice", UnityRuntime.Logged(() => MsgDispatcher.Send("L1.Twice", null)));
-        Assert.Contains("移除消息失败", UnityRuntime.Logged(() => MsgDispatcher.UnRegister("L1.Twice", action)));
+        Assert.Contains("没有找到消息Twice", UnityRuntime.Logged(() => MsgDispatcher.Send("Twice", null)));
+        Assert.Contains("移除消息失败", UnityRuntime.Logged(() => MsgDispatcher.UnRegister("Twice", action)));
     }
 
     [Fact]
@@ -76,14 +76,14 @@ public class MessagesAndPoolsTests
     public void MessageRecordsAreReusedAndClearedWhenRecycled()
     {
         Action<object> action = _ => { };
-        var record = MsgRecord.Allocate("L2.Record", action);
-        Assert.Equal(("L2.Record", action), (record.Name, record.OnMsgRecieved));
+        var record = MsgRecord.Allocate("Record", action);
+        Assert.Equal(("Record", action), (record.Name, record.OnMsgRecieved));
         record.Recycle();
         Assert.Null(record.Name);
         Assert.Null(record.OnMsgRecieved);
 
-        var again = MsgRecord.Allocate("L2.Again", null);
+        var again = MsgRecord.Allocate("Again", null);
         Assert.Same(record, again);
-        Assert.Equal("事件名：L2.Again", again.ToString());
+        Assert.Equal("事件名：Again", again.ToString());
     }
 }

@@ -40,8 +40,8 @@ namespace ElbeMex.ChessBoard.Example
         {
             this.UnRegister("ClickGrid");
             this.UnRegister("ClickPiece");
-            this.UnRegister("PointerEnter");
-            this.UnRegister("PointerExit");
+            this.UnRegister(Events.PointerEnter);
+            this.UnRegister(Events.PointerExit);
         }
 
         void Update()

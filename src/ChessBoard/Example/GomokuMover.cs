@@ -105,7 +105,7 @@ namespace ElbeMex.ChessBoard.Example
         {
             // Held-down hints are cleared and the press ended on every release, also one that
             // does nothing after the game or off the board.
-            if (GomokuGameController.Instance.IsGameOver || actualPiecePos == new Vector2(-1, -1)) //如果当前坐标不在棋盘上，什么也不做
+            if (GomokuGameController.Instance.IsGameOver || actualPiecePos == new Vector2Int(-1, -1)) //如果当前坐标不在棋盘上，什么也不做
             {
                 HidePiecePositionTips();
                 isClicking = false;
@@ -256,7 +256,7 @@ namespace ElbeMex.ChessBoard.Example
         {
             //当鼠标指向时显示放子的提示
             Vector2Int pos = (Vector2Int)obj;
-            actualPiecePos = new Vector2Int(pos.x, pos.y);
+            actualPiecePos = pos;
             GomokuGameController.Instance.gomokuDisplayer.ShowTip(canAddTip.gameObject, pos);
             // After the game ends or on the other side's turn this branch is skipped and the red
             // sign is always shown.

@@ -156,7 +156,7 @@ namespace ElbeMex.ChessBoard.Example
             int count = 0;
             // The count resets on a foreign or empty square but not on an off-board one, since
             // those are skipped. A run is therefore only counted where it lies fully on the board.
-            for (int i = -3; i < 4; i++)
+            for (int i = -winCount + 1; i < winCount; i++)
             {
                 if (isWithinRange(pos + new Vector2Int(i, 0)))
                 {
@@ -177,7 +177,7 @@ namespace ElbeMex.ChessBoard.Example
             }
 
             count = 0;
-            for (int i = -3; i < 4; i++)
+            for (int i = -winCount + 1; i < winCount; i++)
             {
                 if (isWithinRange(pos + new Vector2Int(0, i)))
                 {
@@ -198,7 +198,7 @@ namespace ElbeMex.ChessBoard.Example
             }
 
             count = 0;
-            for (int i = -3; i < 4; i++)
+            for (int i = -winCount + 1; i < winCount; i++)
             {
                 if (isWithinRange(pos + new Vector2Int(i, i)))
                 {
@@ -219,7 +219,7 @@ namespace ElbeMex.ChessBoard.Example
             }
 
             count = 0;
-            for (int i = -3; i < 4; i++)
+            for (int i = -winCount + 1; i < winCount; i++)
             {
                 if (isWithinRange(pos + new Vector2Int(i, -i)))
                 {

@@ -105,7 +105,7 @@ namespace ElbeMex.Network.Example
 
         public void Send(string msg)
         {
-            client.SendMessage(msg); ;
+            client.SendMessage(msg);
 
          
             inputField.text = "";
