@@ -111,7 +111,7 @@ public class NetworkLibraryTests
         client.Disconnect();
         Until(() => Logged("gone 0"));
         Assert.Contains("client closed", log);
-        Assert.Null(server.clientList[0]);
+        Until(() => server.clientList[0] == null);
         server.End();
     }
 
